@@ -1,0 +1,10 @@
+public enum AppEvent
+{
+	NONE,
+	DESTROY,
+	CANCEL,
+	CLEARCACHE,
+	SYNCHRONISE,
+	EXIT,
+	RETURNTOSELECT,
+}

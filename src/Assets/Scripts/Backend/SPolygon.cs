@@ -1,0 +1,9 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+//////////////////////////////////////////////////////////////////////////////////////////
+struct SPolygon
+{
+	public List<SPoint> points;
+	public Color color;
+}

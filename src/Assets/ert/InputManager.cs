@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class InputManager : MonoBehaviour {
+
+    void Start()
+    {
+    }
+
+    void Update()
+    {
+
+    }
+
+}
