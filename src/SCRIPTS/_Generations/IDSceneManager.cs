@@ -100,7 +100,7 @@ public class IDSceneManager : SceneManager
 	{
 		switch(idSceneEvent)
 		{
-		case IDSceneEvent.INITIATEPROPERTYLOAD:
+		case IDSceneEvent.LOADPROPERTYFROMID:
 			loadingProperty = dataManager.GetPropertyFromID(args.propertyID.ToUpper());
 			dataManager.DownloadProperty(loadingProperty);
 			break;

@@ -12,7 +12,6 @@ public class BaseLerper : MonoBehaviour {
 
     public bool bEnabled = false;
 
-    public delegate void LerpEndCallback();
     public LerpEndCallback callbackFunction;
 
     // Use this for initialization
