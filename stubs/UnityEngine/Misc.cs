@@ -1,0 +1,43 @@
+// Stand-in for Unity's engine: plain components and helpers that only hold their values.
+namespace UnityEngine
+{
+	public class Animator : Behaviour
+	{
+	}
+
+	public class ParticleSystem : Component
+	{
+		public int playCount;
+
+		private bool m_playing;
+
+		public bool isPlaying
+		{
+			get { return m_playing; }
+		}
+
+		public void Play()
+		{
+			m_playing = true;
+			playCount++;
+		}
+
+		public void Stop()
+		{
+			m_playing = false;
+		}
+	}
+
+	public class Rigidbody : Component
+	{
+		public bool freezeRotation;
+	}
+
+	// Immediate-mode GUI: nothing is drawn.
+	public static class GUI
+	{
+		public static void Label(Rect position, string text)
+		{
+		}
+	}
+}

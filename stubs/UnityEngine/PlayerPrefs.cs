@@ -1,0 +1,112 @@
+// Stand-in for Unity's engine: PlayerPrefs kept in a file under Application.persistentDataPath (written on each change).
+using System.Collections.Generic;
+using System.IO;
+using System.Text.Json;
+
+namespace UnityEngine
+{
+	public static class PlayerPrefs
+	{
+		private static Dictionary<string, string> s_values;
+		private static string s_loadedFrom;
+
+		private static string FilePath()
+		{
+			string folder = Application.persistentDataPath;
+			if (string.IsNullOrEmpty(folder))
+			{
+				return null;
+			}
+			return Path.Combine(folder, "PlayerPrefs.json");
+		}
+
+		// The values of the file of the current persistentDataPath, read when first needed.
+		private static Dictionary<string, string> Values()
+		{
+			string path = FilePath();
+			if (s_values == null || s_loadedFrom != path)
+			{
+				s_values = new Dictionary<string, string>();
+				s_loadedFrom = path;
+				if (path != null && File.Exists(path))
+				{
+					try
+					{
+						Dictionary<string, string> read = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path));
+						if (read != null)
+						{
+							s_values = read;
+						}
+					}
+					catch (JsonException)
+					{
+						Debug.LogWarning("PlayerPrefs: " + path + " could not be read; starting empty");
+					}
+				}
+			}
+			return s_values;
+		}
+
+		private static void Write()
+		{
+			string path = FilePath();
+			if (path == null)
+			{
+				return;
+			}
+			Directory.CreateDirectory(Path.GetDirectoryName(path));
+			File.WriteAllText(path, JsonSerializer.Serialize(s_values));
+		}
+
+		internal static void ResetState()
+		{
+			s_values = null;
+			s_loadedFrom = null;
+		}
+
+		public static bool HasKey(string key)
+		{
+			return Values().ContainsKey(key);
+		}
+
+		public static string GetString(string key)
+		{
+			return GetString(key, string.Empty);
+		}
+
+		public static string GetString(string key, string defaultValue)
+		{
+			string value;
+			if (Values().TryGetValue(key, out value))
+			{
+				return value;
+			}
+			return defaultValue;
+		}
+
+		public static void SetString(string key, string value)
+		{
+			Values()[key] = value;
+			Write();
+		}
+
+		public static void DeleteKey(string key)
+		{
+			if (Values().Remove(key))
+			{
+				Write();
+			}
+		}
+
+		public static void DeleteAll()
+		{
+			Values().Clear();
+			Write();
+		}
+
+		// Every change is already written.
+		public static void Save()
+		{
+		}
+	}
+}

@@ -1,0 +1,40 @@
+// Stand-in for Unity's engine: Screen and SystemInfo, as the host sets them.
+namespace UnityEngine
+{
+	public static class Screen
+	{
+		public static bool showCursor = true;
+		public static bool lockCursor;
+		public static ScreenOrientation orientation = ScreenOrientation.LandscapeLeft;
+
+		public static int width
+		{
+			get { return EngineHost.screenWidth; }
+		}
+
+		public static int height
+		{
+			get { return EngineHost.screenHeight; }
+		}
+
+		public static float dpi
+		{
+			get { return EngineHost.dpi; }
+		}
+
+		internal static void ResetState()
+		{
+			showCursor = true;
+			lockCursor = false;
+			orientation = ScreenOrientation.LandscapeLeft;
+		}
+	}
+
+	public static class SystemInfo
+	{
+		public static bool supportsGyroscope
+		{
+			get { return EngineHost.supportsGyroscope; }
+		}
+	}
+}
