@@ -60,6 +60,7 @@ public class GyroscopeTool : UserTool
 				applicationManager.bAllowCamera = false;
 				applicationManager.uiManager.toolCollider.enabled = true;
 				gyroCam.enabled = true;
+				touchMove.enabled = true;
 				gyroCam.Recalibrate();
 			break;
 			
@@ -71,6 +72,7 @@ public class GyroscopeTool : UserTool
 				Camera.main.transform.rotation = Quaternion.identity;
 				Camera.main.GetComponent<CameraFPS>().SetRotation(new Vector3(Camera.main.transform.rotation.x, Camera.main.transform.rotation.y, 0.0f) );
 				gyroCam.enabled = false;
+				touchMove.enabled = false;
 			break;
 		}		
 	}

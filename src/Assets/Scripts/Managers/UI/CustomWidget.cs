@@ -16,10 +16,18 @@ public class CustomWidget : MonoBehaviour
 
     public void RollOut()
     {
+        if (rolloutTween != null)
+        {
+            rolloutTween.Play(true);
+        }
     }
 
     public void RollIn()
     {
+        if (rolloutTween != null)
+        {
+            rolloutTween.Play(false);
+        }
     }
 
     public void RollInChild(CustomChildWidget a_child)
