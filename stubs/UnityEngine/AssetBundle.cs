@@ -83,7 +83,6 @@ namespace UnityEngine
 		//     CHILD words...            a child of the nearest line above with less indent
 		//   texture NAME WIDTH HEIGHT   a Texture2D asset
 		// Words: position x y z, rotation x y z, scale x y z, box x y z, renderer, layer N, component TypeName.
-		// A name may be written in double quotes when it has spaces.
 
 		private class Line
 		{
@@ -247,55 +246,12 @@ namespace UnityEngine
 
 		private static int Indent(string raw)
 		{
-			int indent = 0;
-			foreach (char c in raw)
-			{
-				if (c == ' ')
-				{
-					indent += 1;
-				}
-				else if (c == '\t')
-				{
-					indent += 4;
-				}
-				else
-				{
-					break;
-				}
-			}
-			return indent;
+			return raw.Length - raw.TrimStart(' ').Length;
 		}
 
 		private static List<string> Split(string trimmed, int number)
 		{
-			List<string> words = new List<string>();
-			int i = 0;
-			while (i < trimmed.Length)
-			{
-				if (char.IsWhiteSpace(trimmed[i]))
-				{
-					i++;
-					continue;
-				}
-				if (trimmed[i] == '"')
-				{
-					int end = trimmed.IndexOf('"', i + 1);
-					if (end < 0)
-					{
-						throw new FormatException("line " + number + ": unclosed quote");
-					}
-					words.Add(trimmed.Substring(i + 1, end - i - 1));
-					i = end + 1;
-					continue;
-				}
-				int start = i;
-				while (i < trimmed.Length && !char.IsWhiteSpace(trimmed[i]))
-				{
-					i++;
-				}
-				words.Add(trimmed.Substring(start, i - start));
-			}
-			return words;
+			return new List<string>(trimmed.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 		}
 
 		// words[0] is the name; the words after it must be known and complete.
