@@ -65,6 +65,7 @@ public static partial class Scenes
 		source.clip = new AudioClip();
 		source.clip.name = "SplashChime";
 		go.AddComponent<SplashManager>().splashSoundSource = source;
+		go.AddComponent<ChangeScene>().MinimumDelay = 3f;
 	}
 
 	// The card a property gets in the outliner (the small layout's card has no tagline or description).

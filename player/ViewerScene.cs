@@ -156,7 +156,11 @@ public static partial class Scenes
 		VButton("ModeRollout", panel, -350f, -334f).AddComponent<RolloutButton>().attachedWidget = modeWidget;
 		VButton("FloorRollout", panel, -250f, -334f).AddComponent<RolloutButton>().attachedWidget = floorWidget;
 		VButton("MeasureRollout", panel, -150f, -334f).AddComponent<RolloutButton>().attachedWidget = measureWidget;
-		VButton("ToolsRollout", panel, -50f, -334f).AddComponent<RolloutButton>().attachedWidget = toolsWidget;
+		GameObject toolsRollout = VButton("ToolsRollout", panel, -50f, -334f);
+		toolsRollout.AddComponent<RolloutButton>().attachedWidget = toolsWidget;
+		// NGUI's way: a play tween on the button aimed at its widget, its direction flipped by ToggleButton.Toggle (an inspector-wired click).
+		toolsRollout.AddComponent<UIPlayTween>().tweenTarget = toolsWidget.gameObject;
+		toolsRollout.AddComponent<ToggleButton>();
 
 		// Modes (left column).
 		ui.modeBtnDollhouse = VEventButton("Home", modeWidget.gameObject, VLeft(0), ViewerEvent.STARTHOME);
@@ -205,6 +209,10 @@ public static partial class Scenes
 		photo.SetDimensions(640, 480);
 		VButton("PhotoPrevious", photoViewer, 250f, -278f).AddComponent<PhotoToolButton>().eventType = ePhotoEvent.PREVIOUSPHOTO;
 		VButton("PhotoNext", photoViewer, 350f, -278f).AddComponent<PhotoToolButton>().eventType = ePhotoEvent.NEXTPHOTO;
+		// A photo button placed by hand (SetupProperty's generated "photo_i" buttons are never made: nothing calls its PhotoCallback).
+		PhotoToolButton thirdPhoto = VButton("PhotoThird", photoViewer, 150f, -278f).AddComponent<PhotoToolButton>();
+		thirdPhoto.eventType = ePhotoEvent.SWITCH;
+		thirdPhoto.photoIndex = 2;
 		photoViewer.SetActive(false);
 		VUI("Photo_Grid", panel, -300f, -220f).AddComponent<UIGrid>().cellWidth = 70f;
 
@@ -283,8 +291,8 @@ public static partial class Scenes
 		VMake("Fireplace", effectHolder, new Vector3(2f, 0.5f, 3f)).AddComponent<ParticleSystem>();
 		VMake("Lights", effectHolder, new Vector3(0f, 2.5f, 0f));
 
-		// Wipe through black (the elevator's transition), in front of the camera's view.
-		GameObject wipe = VMake("WipeThroughBlack", null, new Vector3(0f, -20f, 1f));
+		// Wipe through black (the elevator's transition): a child of the camera, rising past its view.
+		GameObject wipe = VMake("WipeThroughBlack", camGO, new Vector3(0f, -20f, 1f));
 		BlackTransitionMove wipeMove = wipe.AddComponent<BlackTransitionMove>();
 		wipeMove.bUseLocalPos = true;
 		wipeMove.v3StartPos = new Vector3(0f, -20f, 1f);
@@ -306,8 +314,9 @@ public static partial class Scenes
 		delay.delayedAnimators = new Animator[0];
 		boat.AddComponent<EffectAdder>().effects.Add(bobbing);
 
-		GameObject lower = VMake("ElevatorNode_Lower", null, new Vector3(-8f, 1.5f, -8f));
-		GameObject upper = VMake("ElevatorNode_Upper", null, new Vector3(-8f, 4.5f, -8f));
+		// The elevator nodes at eye height in the north-west room, one above the other.
+		GameObject lower = VMake("ElevatorNode_Lower", null, new Vector3(-2.5f, 1.5f, 2f));
+		GameObject upper = VMake("ElevatorNode_Upper", null, new Vector3(-2.5f, 4.5f, 2f));
 		ElevatorNode lowerNode = VElevatorNode(lower);
 		ElevatorNode upperNode = VElevatorNode(upper);
 		lowerNode.otherNodeGameObj = upperNode;

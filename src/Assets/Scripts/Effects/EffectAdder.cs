@@ -9,6 +9,7 @@ public class EffectAdder : MonoBehaviour
 	// Use this for initialization
 	void Start () {
 		effectManager = GameObject.Find("ApplicationManager").GetComponent<EffectManager> ();
+		RegisterEffects();
 	}
 
 	void Update () {

@@ -10,7 +10,6 @@ public class TouchMove : MonoBehaviour
 	void Start ()
 	{
 		m_myController = GetComponent<CharacterController>();
-		enabled = false;
 	}
 
 	// Update is called once per frame

@@ -126,6 +126,7 @@ public class MeasurementTool : UserTool
     }
     protected virtual void UpdateSquareInput()
     {
+        bool bClosed = false;
         if (Input.GetMouseButtonDown(0) && !applicationManager.IsPositionOverUI(Input.mousePosition))
         {
             if (Input.mousePosition != Vector3.zero)
@@ -145,9 +146,7 @@ public class MeasurementTool : UserTool
             }
             else
             {
-                StopRecording();
-
-                return;
+                bClosed = true;
             }
         }
 
@@ -166,6 +165,11 @@ public class MeasurementTool : UserTool
             tempVec.z = m_currMeasurement.GetNode(0).transform.position.z;
 
             m_currMeasurement.SetNode(3, tempVec, m_currMeasurement.GetNode(0).transform.forward);
+        }
+
+        if (bClosed)
+        {
+            StopRecording();
         }
     }
 
