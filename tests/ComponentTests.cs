@@ -201,11 +201,18 @@ public class ComponentTests : IDisposable
 	}
 
 	[Fact]
-	public void SplashChangesSceneAfterItsMinimumDelay()
+	public void SplashChangesSceneAfterItsMinimumDelayWithoutTheSplashManager()
 	{
-		string output = PlayerHarness.Run("outliner", "wait 2.9\nshow SplashManager\nwait 0.3", data);
-		Assert.Equal("ChangeScene: enabled=True, MinimumDelay=3", Shown(output, "ChangeScene"));
-		Assert.Contains("SplashManager active=True", output);
+		EngineHost.Reset();
+		EngineHost.persistentDataPath = data;
+		EngineHost.RegisterLevel(0, Scenes.Splash);
+		EngineHost.RegisterLevel(1, Scenes.ID);
+		EngineHost.Start();
+		GameObject.Find("SplashManager").GetComponent<SplashManager>().enabled = false;
+		Frames(2.9f);
+		Assert.Equal(0, Application.loadedLevel);
+		Frames(0.2f);
 		Assert.Equal(1, Application.loadedLevel);
+		Assert.NotNull(PlayerHarness.Get<IDSceneManager>("ApplicationManager"));
 	}
 }
