@@ -38,18 +38,13 @@ public class DragRecognizer : MonoBehaviour
 
 public static class FingerGesturesExtensions
 {
-	static float Dpi()
-	{
-		return Screen.dpi > 0f ? Screen.dpi : 96f;
-	}
-
 	public static float Centimeters(this float pixels)
 	{
-		return pixels / Dpi() * 2.54f;
+		return pixels / Screen.dpi * 2.54f;
 	}
 
 	public static Vector2 Centimeters(this Vector2 pixels)
 	{
-		return pixels * (2.54f / Dpi());
+		return pixels * (2.54f / Screen.dpi);
 	}
 }

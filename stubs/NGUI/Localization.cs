@@ -1,6 +1,6 @@
 // Replacement for NGUI (a small working replacement written for this project): the languages of Resources/Localization.txt.
-using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 
 public static class Localization
@@ -17,27 +17,8 @@ public static class Localization
 			{
 				return null;
 			}
-			string header = null;
-			using (StreamReader reader = new StreamReader(path))
-			{
-				header = reader.ReadLine();
-			}
-			if (header == null)
-			{
-				return null;
-			}
-
-			string[] columns = header.Split(',');
-			List<string> languages = new List<string>();
-			for (int i = 1; i < columns.Length; i++)
-			{
-				string name = columns[i].Trim().Trim('"');
-				if (name.Length > 0)
-				{
-					languages.Add(name);
-				}
-			}
-			return languages.ToArray();
+			string[] columns = File.ReadLines(path).First().Split(',');
+			return columns.Skip(1).ToArray();
 		}
 	}
 
@@ -46,16 +27,11 @@ public static class Localization
 	{
 		get
 		{
-			string[] languages = knownLanguages;
-			if (languages == null)
+			if (mLanguage == null && knownLanguages != null)
 			{
-				return mLanguage;
+				return knownLanguages[0];
 			}
-			if (mLanguage != null && System.Array.IndexOf(languages, mLanguage) >= 0)
-			{
-				return mLanguage;
-			}
-			return languages.Length > 0 ? languages[0] : null;
+			return mLanguage;
 		}
 		set
 		{

@@ -3,14 +3,6 @@ using UnityEngine;
 
 public class UIPanel : UIRect
 {
-	float mAlpha = 1f;
-
-	public override float alpha
-	{
-		get { return mAlpha; }
-		set { mAlpha = value; }
-	}
-
 	// The panel shows the whole screen.
 	public Vector2 GetViewSize()
 	{

@@ -6,10 +6,8 @@ public class UIPlayTween : MonoBehaviour
 {
 	public GameObject tweenTarget;
 	public Direction playDirection = Direction.Forward;
-	public bool includeChildren;
 
-	// Plays the target's tweens (its own, or also its children's) forward or back;
-	// a Reverse playDirection swaps the two, Toggle toggles each tween.
+	// Plays the target's own tweens forward or back; a Reverse playDirection swaps the two.
 	public void Play(bool forward)
 	{
 		GameObject go = tweenTarget != null ? tweenTarget : gameObject;
@@ -21,18 +19,9 @@ public class UIPlayTween : MonoBehaviour
 		UITweener[] tweens = go.GetComponentsInChildren<UITweener>();
 		for (int i = 0; i < tweens.Length; i++)
 		{
-			UITweener tw = tweens[i];
-			if (!includeChildren && tw.gameObject != go)
+			if (tweens[i].gameObject == go)
 			{
-				continue;
-			}
-			if (playDirection == Direction.Toggle)
-			{
-				tw.Toggle();
-			}
-			else
-			{
-				tw.Play(forward);
+				tweens[i].Play(forward);
 			}
 		}
 	}

@@ -15,8 +15,6 @@ public abstract class UIRect : MonoBehaviour
 	public AnchorPoint bottomAnchor = new AnchorPoint();
 	public AnchorPoint topAnchor = new AnchorPoint();
 
-	public abstract float alpha { get; set; }
-
 	public bool isAnchored
 	{
 		get

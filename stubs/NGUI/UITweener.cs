@@ -52,12 +52,6 @@ public abstract class UITweener : MonoBehaviour
 		enabled = true;
 	}
 
-	// Plays back if the tween has moved from its start, forward otherwise.
-	public void Toggle()
-	{
-		Play(mFactor <= 0f);
-	}
-
 	// Back to the start of the current direction.
 	public void ResetToBeginning()
 	{
@@ -94,27 +88,14 @@ public class TweenAlpha : UITweener
 	public float from = 1f;
 	public float to = 1f;
 
-	// The alpha of the object's widget or panel.
-	public float value
-	{
-		get
-		{
-			UIRect rect = GetComponent<UIRect>();
-			return rect != null ? rect.alpha : 1f;
-		}
-		set
-		{
-			UIRect rect = GetComponent<UIRect>();
-			if (rect != null)
-			{
-				rect.alpha = value;
-			}
-		}
-	}
-
+	// Sets the alpha of the object's widget.
 	protected override void OnUpdate(float factor, bool isFinished)
 	{
-		value = from + (to - from) * factor;
+		UIWidget widget = GetComponent<UIWidget>();
+		if (widget != null)
+		{
+			widget.color.a = from + (to - from) * factor;
+		}
 	}
 }
 

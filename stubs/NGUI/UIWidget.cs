@@ -6,32 +6,9 @@ public class UIWidget : UIRect
 	public Color color = new Color(1f, 1f, 1f, 1f);
 	public bool autoResizeBoxCollider;
 
-	int mWidth = 100;
-	int mHeight = 100;
-
-	public override float alpha
-	{
-		get { return color.a; }
-		set { color.a = value; }
-	}
-
-	public int width
-	{
-		get { return mWidth; }
-		set { SetDimensions(value, mHeight); }
-	}
-
-	public int height
-	{
-		get { return mHeight; }
-		set { SetDimensions(mWidth, value); }
-	}
-
+	// Only the box collider follows the size; the widget keeps none.
 	public void SetDimensions(int w, int h)
 	{
-		mWidth = w;
-		mHeight = h;
-
 		if (autoResizeBoxCollider)
 		{
 			BoxCollider box = GetComponent<BoxCollider>();

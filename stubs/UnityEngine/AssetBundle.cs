@@ -2,7 +2,6 @@
 using System;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Reflection;
 using System.Text;
 
 namespace UnityEngine
@@ -86,7 +85,6 @@ namespace UnityEngine
 
 		private class Line
 		{
-			public int number;
 			public int indent;
 			public List<string> words;
 			public bool texture;
@@ -94,56 +92,19 @@ namespace UnityEngine
 			public GameObject go;
 		}
 
-		private static Dictionary<string, Type> s_types = new Dictionary<string, Type>();
-
-		// The bundle in these bytes, or null when they are not in the format. source names them in warnings.
-		internal static AssetBundle Parse(byte[] bytes, string source)
+		// The bundle in these bytes, or null when they are not in the format.
+		internal static AssetBundle Parse(byte[] bytes)
 		{
-			if (bytes == null || bytes.Length == 0)
-			{
-				return null;
-			}
+			// Is it one? It starts with a comment or an asset line.
 			string text = Encoding.UTF8.GetString(bytes);
-			if (text.Length > 0 && text[0] == '\uFEFF')
-			{
-				text = text.Substring(1);
-			}
-
-			// Is it one? The first line that is not blank must be a comment or an asset line at the margin.
-			string[] rawLines = text.Replace("\r\n", "\n").Replace('\r', '\n').Split('\n');
-			bool checkedFirst = false;
-			foreach (string raw in rawLines)
-			{
-				if (raw.Trim().Length == 0)
-				{
-					continue;
-				}
-				if (!(raw.StartsWith("#") || raw.StartsWith("prefab ") || raw.StartsWith("texture ")))
-				{
-					return null;
-				}
-				checkedFirst = true;
-				break;
-			}
-			if (!checkedFirst)
+			if (!(text.StartsWith("#") || text.StartsWith("prefab ") || text.StartsWith("texture ")))
 			{
 				return null;
 			}
-
-			List<Line> lines;
-			try
-			{
-				lines = Read(rawLines);
-			}
-			catch (FormatException e)
-			{
-				Debug.LogWarning("The asset bundle '" + source + "' can't be loaded: " + e.Message);
-				return null;
-			}
-			return Build(lines);
+			return Build(Read(text.Split('\n')));
 		}
 
-		// All lines, checked, each with its parent line (null for an asset line); nothing is made yet.
+		// All lines, each with its parent line (null for an asset line); nothing is made yet.
 		private static List<Line> Read(string[] rawLines)
 		{
 			List<Line> lines = new List<Line>();
@@ -157,29 +118,17 @@ namespace UnityEngine
 					continue;
 				}
 				Line line = new Line();
-				line.number = n + 1;
 				line.indent = Indent(raw);
-				line.words = Split(trimmed, line.number);
+				line.words = new List<string>(trimmed.Split(' ', StringSplitOptions.RemoveEmptyEntries));
 
 				if (line.indent == 0)
 				{
 					stack.Clear();
-					string kind = line.words[0];
-					if (kind == "texture")
+					if (line.words[0] == "texture")
 					{
-						if (line.words.Count != 4)
-						{
-							throw new FormatException("line " + line.number + ": expected texture NAME WIDTH HEIGHT");
-						}
-						ParseInt(line.words[2], line.number);
-						ParseInt(line.words[3], line.number);
 						line.texture = true;
 						lines.Add(line);
 						continue;
-					}
-					if (kind != "prefab" || line.words.Count < 2)
-					{
-						throw new FormatException("line " + line.number + ": expected prefab NAME or texture NAME WIDTH HEIGHT");
 					}
 					line.words.RemoveAt(0);
 				}
@@ -189,13 +138,8 @@ namespace UnityEngine
 					{
 						stack.RemoveAt(stack.Count - 1);
 					}
-					if (stack.Count == 0)
-					{
-						throw new FormatException("line " + line.number + ": an indented line must follow a prefab line");
-					}
 					line.parent = stack[stack.Count - 1];
 				}
-				CheckWords(line);
 				stack.Add(line);
 				lines.Add(line);
 			}
@@ -212,7 +156,7 @@ namespace UnityEngine
 			{
 				if (line.texture)
 				{
-					Texture2D texture = new Texture2D(ParseInt(line.words[2], line.number), ParseInt(line.words[3], line.number));
+					Texture2D texture = new Texture2D(ParseInt(line.words[2]), ParseInt(line.words[3]));
 					texture.name = line.words[1];
 					assets.Add(texture);
 					continue;
@@ -249,49 +193,6 @@ namespace UnityEngine
 			return raw.Length - raw.TrimStart(' ').Length;
 		}
 
-		private static List<string> Split(string trimmed, int number)
-		{
-			return new List<string>(trimmed.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
-		}
-
-		// words[0] is the name; the words after it must be known and complete.
-		private static void CheckWords(Line line)
-		{
-			List<string> w = line.words;
-			for (int i = 1; i < w.Count; i++)
-			{
-				switch (w[i])
-				{
-					case "position":
-					case "rotation":
-					case "scale":
-					case "box":
-						ParseVector(w, i, line.number);
-						i += 3;
-						break;
-					case "layer":
-						if (i + 1 >= w.Count)
-						{
-							throw new FormatException("line " + line.number + ": layer needs a number");
-						}
-						ParseInt(w[i + 1], line.number);
-						i += 1;
-						break;
-					case "component":
-						if (i + 1 >= w.Count)
-						{
-							throw new FormatException("line " + line.number + ": component needs a type name");
-						}
-						i += 1;
-						break;
-					case "renderer":
-						break;
-					default:
-						throw new FormatException("line " + line.number + ": unknown word '" + w[i] + "'");
-				}
-			}
-		}
-
 		// Position, rotation and scale are set after parenting, so the parent's pose does not change them.
 		private static void ApplyPose(Line line)
 		{
@@ -304,22 +205,22 @@ namespace UnityEngine
 				switch (w[i])
 				{
 					case "position":
-						position = ParseVector(w, i, line.number);
+						position = ParseVector(w, i);
 						i += 3;
 						break;
 					case "rotation":
-						rotation = ParseVector(w, i, line.number);
+						rotation = ParseVector(w, i);
 						i += 3;
 						break;
 					case "scale":
-						scale = ParseVector(w, i, line.number);
+						scale = ParseVector(w, i);
 						i += 3;
 						break;
 					case "box":
 						i += 3;
 						break;
 					case "layer":
-						line.go.layer = ParseInt(w[i + 1], line.number);
+						line.go.layer = ParseInt(w[i + 1]);
 						i += 1;
 						break;
 					case "component":
@@ -355,7 +256,7 @@ namespace UnityEngine
 						break;
 					case "box":
 						BoxCollider box = go.AddComponent<BoxCollider>();
-						box.size = ParseVector(w, i, line.number);
+						box.size = ParseVector(w, i);
 						i += 3;
 						break;
 					case "renderer":
@@ -363,106 +264,38 @@ namespace UnityEngine
 						MeshFilter filter = go.AddComponent<MeshFilter>();
 						Mesh mesh = new Mesh();
 						mesh.name = go.name;
-						filter.sharedMesh = mesh;
+						filter.mesh = mesh;
 						Material material = new Material(Shader.Find("Diffuse"));
 						material.name = go.name;
-						meshRenderer.sharedMaterial = material;
+						meshRenderer.sharedMaterials = new Material[] { material };
 						break;
 					case "component":
-						Type type = FindComponentType(w[i + 1]);
-						if (type == null)
-						{
-							Debug.LogWarning("The referenced script (" + w[i + 1] + ") on '" + go.name + "' is missing!");
-						}
-						else
-						{
-							go.AddComponent(type);
-						}
+						Engine.AddComponent(go, FindComponentType(w[i + 1]));
 						i += 1;
 						break;
 				}
 			}
 		}
 
-		private static Vector3 ParseVector(List<string> w, int at, int number)
+		private static Vector3 ParseVector(List<string> w, int at)
 		{
-			if (at + 3 >= w.Count)
-			{
-				throw new FormatException("line " + number + ": " + w[at] + " needs x y z");
-			}
-			return new Vector3(ParseFloat(w[at + 1], number), ParseFloat(w[at + 2], number), ParseFloat(w[at + 3], number));
+			return new Vector3(ParseFloat(w[at + 1]), ParseFloat(w[at + 2]), ParseFloat(w[at + 3]));
 		}
 
-		private static float ParseFloat(string s, int number)
+		private static float ParseFloat(string s)
 		{
-			float value;
-			if (!float.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out value))
-			{
-				throw new FormatException("line " + number + ": '" + s + "' is not a number");
-			}
-			return value;
+			return float.Parse(s, CultureInfo.InvariantCulture);
 		}
 
-		private static int ParseInt(string s, int number)
+		private static int ParseInt(string s)
 		{
-			int value;
-			if (!int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out value))
-			{
-				throw new FormatException("line " + number + ": '" + s + "' is not a whole number");
-			}
-			return value;
+			return int.Parse(s, CultureInfo.InvariantCulture);
 		}
 
-		// A Component class by its name (or full name), in any loaded assembly.
+		// A component class of the project's or the stand-in's, by its name.
 		private static Type FindComponentType(string typeName)
 		{
-			Type found;
-			if (s_types.TryGetValue(typeName, out found))
-			{
-				return found;
-			}
-			List<Assembly> assemblies = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
-			try
-			{
-				// The project's scripts, in case nothing has loaded them yet.
-				assemblies.Add(Assembly.Load(new AssemblyName("Assembly-CSharp")));
-			}
-			catch (Exception e)
-			{
-				if (!(e is System.IO.IOException || e is BadImageFormatException))
-				{
-					throw;
-				}
-			}
-			foreach (Assembly assembly in assemblies)
-			{
-				Type[] types;
-				try
-				{
-					types = assembly.GetTypes();
-				}
-				catch (ReflectionTypeLoadException e)
-				{
-					types = e.Types;
-				}
-				foreach (Type type in types)
-				{
-					if (type != null && (type.Name == typeName || type.FullName == typeName) && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-					{
-						found = type;
-						break;
-					}
-				}
-				if (found != null)
-				{
-					break;
-				}
-			}
-			if (found != null)
-			{
-				s_types[typeName] = found;
-			}
-			return found;
+			return Type.GetType(typeName + ", Assembly-CSharp") ?? typeof(Component).Assembly.GetType("UnityEngine." + typeName, true);
 		}
 	}
 }

@@ -13,9 +13,6 @@ namespace UnityEngine
 	public sealed class RequireComponent : Attribute
 	{
 		internal Type m_Type0;
-		internal Type m_Type1;
-		internal Type m_Type2;
-
 		public RequireComponent(Type requiredComponent)
 		{
 			m_Type0 = requiredComponent;

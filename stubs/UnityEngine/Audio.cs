@@ -11,35 +11,11 @@ namespace UnityEngine
 		public float volume = 1.0f;
 		public bool loop;
 
-		// Counts for checks: Play calls, PlayOneShot calls, and the clip PlayOneShot last played.
-		public int playCount;
+		// Counts for checks: PlayOneShot calls, and the clip PlayOneShot last played.
 		public int playOneShotCount;
 		public AudioClip lastOneShotClip;
 
-		private bool m_playing;
-
-		public bool isPlaying
-		{
-			get { return m_playing; }
-		}
-
-		public void Play()
-		{
-			m_playing = true;
-			playCount++;
-		}
-
-		public void Stop()
-		{
-			m_playing = false;
-		}
-
 		public void PlayOneShot(AudioClip clip)
-		{
-			PlayOneShot(clip, 1.0f);
-		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale)
 		{
 			playOneShotCount++;
 			lastOneShotClip = clip;

@@ -39,32 +39,16 @@ namespace UnityEngine
 		public static bool CleanCache()
 		{
 			string folder = Folder();
-			try
+			if (Directory.Exists(folder))
 			{
-				if (Directory.Exists(folder))
-				{
-					Directory.Delete(folder, true);
-				}
-				return true;
+				Directory.Delete(folder, true);
 			}
-			catch (IOException)
-			{
-				return false;
-			}
-			catch (UnauthorizedAccessException)
-			{
-				return false;
-			}
-		}
-
-		// Nothing is kept in memory: the cache is only its folder.
-		internal static void ResetState()
-		{
+			return true;
 		}
 
 		internal static string Folder()
 		{
-			return Path.Combine(Application.persistentDataPath ?? string.Empty, "Cache");
+			return Path.Combine(Application.persistentDataPath, "Cache");
 		}
 
 		// One file a url and version.

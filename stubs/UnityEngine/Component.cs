@@ -1,5 +1,4 @@
-// Stand-in for Unity's engine: Component, Behaviour, MonoBehaviour and the coroutine yield types.
-using System;
+// Stand-in for Unity's engine: Component, Behaviour, MonoBehaviour and Coroutine.
 using System.Collections;
 
 namespace UnityEngine
@@ -37,12 +36,6 @@ namespace UnityEngine
 			}
 		}
 
-		public string tag
-		{
-			get { return m_gameObject.tag; }
-			set { m_gameObject.tag = value; }
-		}
-
 		// Unity 4's obsolete flag of the component's GameObject.
 		public bool active
 		{
@@ -70,29 +63,14 @@ namespace UnityEngine
 			return m_gameObject.GetComponent<T>();
 		}
 
-		public Component GetComponent(Type type)
-		{
-			return m_gameObject.GetComponent(type);
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return m_gameObject.GetComponentsInChildren<T>();
 		}
 
-		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
-		{
-			return m_gameObject.GetComponentsInChildren<T>(includeInactive);
-		}
-
 		public void SendMessage(string methodName)
 		{
 			m_gameObject.SendMessage(methodName);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			m_gameObject.SendMessage(methodName, value);
 		}
 	}
 
@@ -121,27 +99,12 @@ namespace UnityEngine
 		}
 	}
 
-	public class YieldInstruction
-	{
-	}
-
-	public sealed class WaitForSeconds : YieldInstruction
-	{
-		internal float m_seconds;
-
-		public WaitForSeconds(float seconds)
-		{
-			m_seconds = seconds;
-		}
-	}
-
-	public sealed class Coroutine : YieldInstruction
+	public sealed class Coroutine
 	{
 		internal MonoBehaviour m_owner;
 		internal IEnumerator m_routine;
 		internal bool m_done;
 		internal object m_waitFor;
-		internal double m_resumeTime;
 		internal int m_resumeFrame;
 
 		internal Coroutine()

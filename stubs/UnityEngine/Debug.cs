@@ -1,4 +1,4 @@
-// Stand-in for Unity's engine: Debug prints one line a call (warnings and errors marked) and keeps it in EngineHost.log.
+// Stand-in for Unity's engine: Debug prints one line a call (warnings and errors marked) .
 using System;
 
 namespace UnityEngine
@@ -27,7 +27,6 @@ namespace UnityEngine
 
 		internal static void Print(string line)
 		{
-			EngineHost.log.Add(line);
 			Console.WriteLine(line);
 		}
 	}

@@ -16,13 +16,7 @@ namespace UnityEngine
 		public static string dataPath = FindDataPath();
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "Scann3D", "persistent");
 		public static bool supportsGyroscope;
-		public static int screenWidth = 1024;
-		public static int screenHeight = 768;
-		public static float dpi = 96f;
 		public static bool quitRequested;
-
-		// Every Debug line and script exception printed so far (also written to the console).
-		public static List<string> log = new List<string>();
 
 		public static void RegisterLevel(int index, Action builder)
 		{
@@ -98,21 +92,16 @@ namespace UnityEngine
 			}
 		}
 
-		// Clears all engine state: objects, coroutines, time, input, levels, screen, logs, GL, PlayerPrefs, Caching.
+		// Clears all engine state: objects, coroutines, time, input, levels, screen, GL, PlayerPrefs.
 		public static void Reset()
 		{
 			Engine.ResetState();
 			Input.ResetState();
 			Screen.ResetState();
 			supportsGyroscope = false;
-			screenWidth = 1024;
-			screenHeight = 768;
-			dpi = 96f;
 			quitRequested = false;
-			log.Clear();
 			GL.ResetState();
 			PlayerPrefs.ResetState();
-			Caching.ResetState();
 		}
 
 		// The nearest src/Assets above the working folder or the program's folder.
@@ -203,23 +192,15 @@ namespace UnityEngine
 
 		internal static Component AddComponent(GameObject go, Type type)
 		{
-			if (Object.IsNull(go) || type == null || !typeof(Component).IsAssignableFrom(type) || type.IsAbstract)
-			{
-				Debug.LogError("AddComponent: cannot add " + (type == null ? "null" : type.Name));
-				return null;
-			}
 			if (type == typeof(Transform))
 			{
 				return go.m_transform;
 			}
 			foreach (RequireComponent require in type.GetCustomAttributes(typeof(RequireComponent), true))
 			{
-				foreach (Type needed in new Type[] { require.m_Type0, require.m_Type1, require.m_Type2 })
+				if (go.GetComponent(require.m_Type0) == null)
 				{
-					if (needed != null && go.GetComponent(needed) == null)
-					{
-						AddComponent(go, needed);
-					}
+					AddComponent(go, require.m_Type0);
 				}
 			}
 			Component c;
@@ -399,14 +380,14 @@ namespace UnityEngine
 		}
 
 		// The method a message reaches: with an argument, one taking it (else one without parameters);
-		// without one, a method without parameters (else one whose parameter is optional).
+		// without one, a method without parameters.
 		private static MethodInfo FindMethod(Type type, string name, bool hasArg, object arg, out object[] args)
 		{
 			args = null;
 			foreach (MethodInfo m in Methods(type, name))
 			{
 				ParameterInfo[] ps = m.GetParameters();
-				if (hasArg && ps.Length == 1 && Accepts(ps[0].ParameterType, arg))
+				if (hasArg && ps.Length == 1 && ps[0].ParameterType.IsInstanceOfType(arg))
 				{
 					args = new object[] { arg };
 					return m;
@@ -416,22 +397,8 @@ namespace UnityEngine
 					args = new object[0];
 					return m;
 				}
-				if (!hasArg && ps.Length == 1 && ps[0].HasDefaultValue)
-				{
-					args = new object[] { ps[0].DefaultValue };
-					return m;
-				}
 			}
 			return null;
-		}
-
-		private static bool Accepts(Type parameterType, object arg)
-		{
-			if (arg == null)
-			{
-				return !parameterType.IsValueType || Nullable.GetUnderlyingType(parameterType) != null;
-			}
-			return parameterType.IsInstanceOfType(arg);
 		}
 
 		// Calls a lifecycle message (no parameters) on one behaviour; exceptions are printed.
@@ -554,11 +521,6 @@ namespace UnityEngine
 			object wait = c.m_routine.Current;
 			c.m_waitFor = wait;
 			c.m_resumeFrame = s_frameCount + 1;
-			WaitForSeconds seconds = wait as WaitForSeconds;
-			if (seconds != null)
-			{
-				c.m_resumeTime = s_time + seconds.m_seconds;
-			}
 		}
 
 		private static bool Ready(Coroutine c)
@@ -568,10 +530,6 @@ namespace UnityEngine
 				return false;
 			}
 			object wait = c.m_waitFor;
-			if (wait is WaitForSeconds)
-			{
-				return s_time >= c.m_resumeTime - 1e-9;
-			}
 			Coroutine other = wait as Coroutine;
 			if (other != null)
 			{
@@ -620,24 +578,14 @@ namespace UnityEngine
 
 		// ---- Instantiate ----
 
-		internal static Object Instantiate(Object original, bool setPose, Vector3 position, Quaternion rotation)
+		// src instantiates GameObjects only.
+		internal static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
 			if (Object.IsNull(original))
 			{
 				throw new ArgumentException("The Object you want to instantiate is null.");
 			}
-			GameObject source = original as GameObject;
-			Component sourceComponent = original as Component;
-			if (!ReferenceEquals(sourceComponent, null))
-			{
-				source = sourceComponent.m_gameObject;
-			}
-			if (ReferenceEquals(source, null))
-			{
-				Object copy = original.CloneMemberwise();
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = (GameObject)original;
 			Dictionary<object, object> map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
 			List<GameObject> created = new List<GameObject>();
 			List<Component> originals = new List<Component>();
@@ -648,16 +596,8 @@ namespace UnityEngine
 			}
 			clone.name = source.name + "(Clone)";
 			Transform t = clone.m_transform;
-			if (setPose)
-			{
-				t.localPosition = position;
-				t.localRotation = rotation;
-			}
-			else
-			{
-				t.localPosition = source.m_transform.position;
-				t.localRotation = source.m_transform.rotation;
-			}
+			t.localPosition = position;
+			t.localRotation = rotation;
 			if (!s_building)
 			{
 				foreach (GameObject g in created)
@@ -667,10 +607,6 @@ namespace UnityEngine
 						WakeObject(g);
 					}
 				}
-			}
-			if (!ReferenceEquals(sourceComponent, null))
-			{
-				return (Object)map[sourceComponent];
 			}
 			return clone;
 		}
@@ -764,10 +700,6 @@ namespace UnityEngine
 			Array array = value as Array;
 			if (array != null)
 			{
-				if (array.Rank != 1)
-				{
-					return array.Clone();
-				}
 				Array copy = Array.CreateInstance(type.GetElementType(), array.Length);
 				map[value] = copy;
 				for (int i = 0; i < array.Length; i++)
@@ -859,11 +791,6 @@ namespace UnityEngine
 			}
 			else if (!ReferenceEquals(component, null))
 			{
-				if (component is Transform)
-				{
-					Debug.LogError("Destroying the Transform component is not permitted; destroy the GameObject instead.");
-					return;
-				}
 				GameObject owner = component.m_gameObject;
 				owner.m_components.Remove(component);
 				EndComponent(component, owner.activeInHierarchy && owner.InScene);

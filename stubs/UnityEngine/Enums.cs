@@ -9,12 +9,8 @@ namespace UnityEngine
 
 	public enum ScreenOrientation
 	{
-		Unknown,
-		Portrait,
-		PortraitUpsideDown,
 		LandscapeLeft,
-		LandscapeRight,
-		AutoRotation
+		LandscapeRight
 	}
 
 	public enum NetworkReachability

@@ -108,18 +108,6 @@ namespace UnityEngine
 			return null;
 		}
 
-		public Component GetComponent(string type)
-		{
-			foreach (Component c in m_components)
-			{
-				if (!c.m_destroyed && c.GetType().Name == type)
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponentsInChildren<T>() where T : Component
 		{
 			return GetComponentsInChildren<T>(false);
@@ -155,22 +143,12 @@ namespace UnityEngine
 
 		public T AddComponent<T>() where T : Component
 		{
-			return (T)AddComponent(typeof(T));
-		}
-
-		public Component AddComponent(Type componentType)
-		{
-			return Engine.AddComponent(this, componentType);
+			return (T)Engine.AddComponent(this, typeof(T));
 		}
 
 		public void SendMessage(string methodName)
 		{
 			Engine.SendMessage(this, methodName, null, false, SendMessageOptions.RequireReceiver);
-		}
-
-		public void SendMessage(string methodName, object value)
-		{
-			Engine.SendMessage(this, methodName, value, true, SendMessageOptions.RequireReceiver);
 		}
 
 		public void SendMessage(string methodName, SendMessageOptions options)
@@ -183,25 +161,19 @@ namespace UnityEngine
 			Engine.SendMessage(this, methodName, value, true, options);
 		}
 
-		// Active scene objects by name, or by a path "A/B" (a leading '/' means a root).
+		// Active scene objects by name, or by a path "A/B".
 		public static GameObject Find(string name)
 		{
 			if (name == null)
 			{
 				return null;
 			}
-			bool fromRoot = name.StartsWith("/");
-			string path = fromRoot ? name.Substring(1) : name;
-			int slash = path.IndexOf('/');
-			string first = slash < 0 ? path : path.Substring(0, slash);
-			string rest = slash < 0 ? null : path.Substring(slash + 1);
+			int slash = name.IndexOf('/');
+			string first = slash < 0 ? name : name.Substring(0, slash);
+			string rest = slash < 0 ? null : name.Substring(slash + 1);
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				if (go.name != first || !go.activeInHierarchy)
-				{
-					continue;
-				}
-				if (fromRoot && !ReferenceEquals(go.m_transform.m_parent, null))
 				{
 					continue;
 				}

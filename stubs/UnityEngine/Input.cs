@@ -29,11 +29,6 @@ namespace UnityEngine
 			return button == 0 && s_buttonUp;
 		}
 
-		public static bool GetMouseButton(int button)
-		{
-			return button == 0 && s_buttonHeld;
-		}
-
 		public static bool GetKeyDown(KeyCode key)
 		{
 			return s_keysDown.Contains(key);
@@ -42,11 +37,6 @@ namespace UnityEngine
 		public static Touch[] touches
 		{
 			get { return (Touch[])s_touches.Clone(); }
-		}
-
-		public static int touchCount
-		{
-			get { return s_touches.Length; }
 		}
 
 		public static Gyroscope gyro
@@ -89,37 +79,19 @@ namespace UnityEngine
 		Began,
 		Moved,
 		Stationary,
-		Ended,
-		Canceled
+		Ended
 	}
 
 	// Settable so that the host can make touches.
 	public struct Touch
 	{
-		public int fingerId { get; set; }
 		public Vector2 position { get; set; }
-		public Vector2 deltaPosition { get; set; }
 		public TouchPhase phase { get; set; }
 	}
 
 	public enum KeyCode
 	{
-		None = 0,
-		Backspace = 8,
-		Tab = 9,
-		Return = 13,
 		Escape = 27,
-		Space = 32,
-		Alpha0 = 48,
-		Alpha1 = 49,
-		Alpha2 = 50,
-		Alpha3 = 51,
-		Alpha4 = 52,
-		Alpha5 = 53,
-		Alpha6 = 54,
-		Alpha7 = 55,
-		Alpha8 = 56,
-		Alpha9 = 57,
 		A = 97,
 		B = 98,
 		C = 99,
@@ -145,10 +117,6 @@ namespace UnityEngine
 		W = 119,
 		X = 120,
 		Y = 121,
-		Z = 122,
-		UpArrow = 273,
-		DownArrow = 274,
-		RightArrow = 275,
-		LeftArrow = 276
+		Z = 122
 	}
 }

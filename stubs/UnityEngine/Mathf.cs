@@ -16,45 +16,12 @@ namespace UnityEngine
 			return Math.Abs(f);
 		}
 
-		public static int Abs(int i)
-		{
-			return Math.Abs(i);
-		}
-
 		public static float Min(float a, float b)
 		{
 			return a < b ? a : b;
 		}
 
-		public static int Min(int a, int b)
-		{
-			return a < b ? a : b;
-		}
-
-		public static float Max(float a, float b)
-		{
-			return a > b ? a : b;
-		}
-
-		public static int Max(int a, int b)
-		{
-			return a > b ? a : b;
-		}
-
 		public static float Clamp(float value, float min, float max)
-		{
-			if (value < min)
-			{
-				return min;
-			}
-			if (value > max)
-			{
-				return max;
-			}
-			return value;
-		}
-
-		public static int Clamp(int value, int min, int max)
 		{
 			if (value < min)
 			{

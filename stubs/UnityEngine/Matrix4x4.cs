@@ -81,24 +81,6 @@ namespace UnityEngine
 			}
 		}
 
-		public static Matrix4x4 zero
-		{
-			get { return new Matrix4x4(); }
-		}
-
-		public static Matrix4x4 identity
-		{
-			get
-			{
-				Matrix4x4 m = new Matrix4x4();
-				m.m00 = 1f;
-				m.m11 = 1f;
-				m.m22 = 1f;
-				m.m33 = 1f;
-				return m;
-			}
-		}
-
 		// The general inverse (cofactors); a singular matrix gives zero.
 		public Matrix4x4 inverse
 		{
@@ -142,24 +124,6 @@ namespace UnityEngine
 			return r;
 		}
 
-		public static Matrix4x4 operator *(Matrix4x4 a, Matrix4x4 b)
-		{
-			Matrix4x4 r = new Matrix4x4();
-			for (int row = 0; row < 4; row++)
-			{
-				for (int col = 0; col < 4; col++)
-				{
-					float s = 0f;
-					for (int k = 0; k < 4; k++)
-					{
-						s += a[row, k] * b[k, col];
-					}
-					r[row, col] = s;
-				}
-			}
-			return r;
-		}
-
 		public static bool operator ==(Matrix4x4 a, Matrix4x4 b)
 		{
 			for (int i = 0; i < 16; i++)
@@ -189,22 +153,6 @@ namespace UnityEngine
 				w = 1f / w;
 			}
 			return new Vector3(x * w, y * w, z * w);
-		}
-
-		public Vector3 MultiplyPoint3x4(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z + m03,
-				m10 * v.x + m11 * v.y + m12 * v.z + m13,
-				m20 * v.x + m21 * v.y + m22 * v.z + m23);
-		}
-
-		public Vector3 MultiplyVector(Vector3 v)
-		{
-			return new Vector3(
-				m00 * v.x + m01 * v.y + m02 * v.z,
-				m10 * v.x + m11 * v.y + m12 * v.z,
-				m20 * v.x + m21 * v.y + m22 * v.z);
 		}
 
 		// Orthographic projection to clip space -1..1 (view space looks along -z).

@@ -7,24 +7,8 @@ namespace UnityEngine
 
 	public class ParticleSystem : Component
 	{
-		public int playCount;
-
-		private bool m_playing;
-
-		public bool isPlaying
-		{
-			get { return m_playing; }
-		}
-
 		public void Play()
 		{
-			m_playing = true;
-			playCount++;
-		}
-
-		public void Stop()
-		{
-			m_playing = false;
 		}
 	}
 

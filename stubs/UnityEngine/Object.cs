@@ -1,5 +1,4 @@
 // Stand-in for Unity's engine: the base of every engine object (equality with null after Destroy, Instantiate, Destroy).
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -61,19 +60,9 @@ namespace UnityEngine
 			return name + " (" + GetType().FullName + ")";
 		}
 
-		public static Object Instantiate(Object original)
-		{
-			return Engine.Instantiate(original, false, new Vector3(), Quaternion.identity);
-		}
-
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			return Engine.Instantiate(original, true, position, rotation);
-		}
-
-		internal Object CloneMemberwise()
-		{
-			return (Object)MemberwiseClone();
+			return Engine.Instantiate(original, position, rotation);
 		}
 
 		public static void Destroy(Object obj)
@@ -105,46 +94,26 @@ namespace UnityEngine
 			}
 		}
 
-		public static Object FindObjectOfType(Type type)
+		// Live scene components only: not prefabs, not destroyed, not inactive.
+		public static T[] FindObjectsOfType<T>() where T : Component
 		{
-			Object[] found = FindObjectsOfType(type);
-			return found.Length > 0 ? found[0] : null;
-		}
-
-		// Live scene objects only: not prefabs, not destroyed, not inactive.
-		public static Object[] FindObjectsOfType(Type type)
-		{
-			List<Object> result = new List<Object>();
+			List<T> result = new List<T>();
 			foreach (GameObject go in Engine.SceneObjects())
 			{
 				if (!go.activeInHierarchy)
 				{
 					continue;
 				}
-				if (type.IsAssignableFrom(typeof(GameObject)))
-				{
-					result.Add(go);
-				}
 				foreach (Component c in go.m_components)
 				{
-					if (!c.m_destroyed && type.IsInstanceOfType(c))
+					T t = c as T;
+					if (!c.m_destroyed && !ReferenceEquals(t, null))
 					{
-						result.Add(c);
+						result.Add(t);
 					}
 				}
 			}
 			return result.ToArray();
-		}
-
-		public static T[] FindObjectsOfType<T>() where T : Object
-		{
-			Object[] found = FindObjectsOfType(typeof(T));
-			T[] result = new T[found.Length];
-			for (int i = 0; i < found.Length; i++)
-			{
-				result[i] = (T)found[i];
-			}
-			return result;
 		}
 	}
 }

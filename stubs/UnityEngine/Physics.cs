@@ -9,12 +9,6 @@ namespace UnityEngine
 	{
 		int m_Mask;
 
-		public int value
-		{
-			get { return m_Mask; }
-			set { m_Mask = value; }
-		}
-
 		public static implicit operator int(LayerMask mask)
 		{
 			return mask.m_Mask;
@@ -43,15 +37,6 @@ namespace UnityEngine
 				}
 			}
 			return -1;
-		}
-
-		public static string LayerToName(int layer)
-		{
-			if (layer >= 0 && layer < s_names.Length)
-			{
-				return s_names[layer];
-			}
-			return "";
 		}
 	}
 
@@ -84,11 +69,9 @@ namespace UnityEngine
 	public class BoxCollider : Collider
 	{
 		public Vector3 size = Vector3.one;
-		public Vector3 center = Vector3.zero;
-
 		internal override bool GetLocalBox(out Vector3 c, out Vector3 s)
 		{
-			c = center;
+			c = Vector3.zero;
 			s = size;
 			return true;
 		}

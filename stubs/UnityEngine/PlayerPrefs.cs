@@ -12,12 +12,7 @@ namespace UnityEngine
 
 		private static string FilePath()
 		{
-			string folder = Application.persistentDataPath;
-			if (string.IsNullOrEmpty(folder))
-			{
-				return null;
-			}
-			return Path.Combine(folder, "PlayerPrefs.json");
+			return Path.Combine(Application.persistentDataPath, "PlayerPrefs.json");
 		}
 
 		// The values of the file of the current persistentDataPath, read when first needed.
@@ -28,20 +23,9 @@ namespace UnityEngine
 			{
 				s_values = new Dictionary<string, string>();
 				s_loadedFrom = path;
-				if (path != null && File.Exists(path))
+				if (File.Exists(path))
 				{
-					try
-					{
-						Dictionary<string, string> read = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path));
-						if (read != null)
-						{
-							s_values = read;
-						}
-					}
-					catch (JsonException)
-					{
-						Debug.LogWarning("PlayerPrefs: " + path + " could not be read; starting empty");
-					}
+					s_values = JsonSerializer.Deserialize<Dictionary<string, string>>(File.ReadAllText(path));
 				}
 			}
 			return s_values;
@@ -50,10 +34,6 @@ namespace UnityEngine
 		private static void Write()
 		{
 			string path = FilePath();
-			if (path == null)
-			{
-				return;
-			}
 			Directory.CreateDirectory(Path.GetDirectoryName(path));
 			File.WriteAllText(path, JsonSerializer.Serialize(s_values));
 		}
@@ -71,31 +51,15 @@ namespace UnityEngine
 
 		public static string GetString(string key)
 		{
-			return GetString(key, string.Empty);
-		}
-
-		public static string GetString(string key, string defaultValue)
-		{
 			string value;
-			if (Values().TryGetValue(key, out value))
-			{
-				return value;
-			}
-			return defaultValue;
+			Values().TryGetValue(key, out value);
+			return value ?? string.Empty;
 		}
 
 		public static void SetString(string key, string value)
 		{
 			Values()[key] = value;
 			Write();
-		}
-
-		public static void DeleteKey(string key)
-		{
-			if (Values().Remove(key))
-			{
-				Write();
-			}
 		}
 
 		public static void DeleteAll()

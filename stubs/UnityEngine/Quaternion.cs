@@ -66,12 +66,6 @@ namespace UnityEngine
 			return new Quaternion(-q.x / n, -q.y / n, -q.z / n, q.w / n);
 		}
 
-		public static float Angle(Quaternion a, Quaternion b)
-		{
-			float d = Mathf.Min(Mathf.Abs(Dot(Normalize(a), Normalize(b))), 1f);
-			return Mathf.Acos(d) * 2f * Mathf.Rad2Deg;
-		}
-
 		// A rotation whose +z looks along forward and whose +y is as near to upwards as it can be.
 		public static Quaternion LookRotation(Vector3 forward, Vector3 upwards)
 		{

@@ -22,11 +22,6 @@ namespace UnityEngine
 			get { return m_direction; }
 		}
 
-		public Vector3 GetPoint(float distance)
-		{
-			return m_origin + m_direction * distance;
-		}
-
 		public override string ToString()
 		{
 			return "Origin: " + m_origin + ", Dir: " + m_direction;

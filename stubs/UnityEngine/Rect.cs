@@ -1,22 +1,7 @@
 // Stand-in for Unity's engine: Rect (a screen rectangle; src only passes it to GUI.Label).
-using System;
-
 namespace UnityEngine
 {
-	[Serializable]
 	public struct Rect
 	{
-		public float x;
-		public float y;
-		public float width;
-		public float height;
-
-		public Rect(float x, float y, float width, float height)
-		{
-			this.x = x;
-			this.y = y;
-			this.width = width;
-			this.height = height;
-		}
 	}
 }

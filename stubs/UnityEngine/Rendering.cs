@@ -66,8 +66,6 @@ namespace UnityEngine
 		private Dictionary<string, Color> m_colors = new Dictionary<string, Color>();
 
 		public int renderQueue = 2000;
-		public Texture mainTexture;
-
 		// The renderer that made this material as its own instance (see Renderer.materials).
 		internal Renderer owner;
 
@@ -100,7 +98,6 @@ namespace UnityEngine
 			m_shader = source.m_shader;
 			m_colors = new Dictionary<string, Color>(source.m_colors);
 			renderQueue = source.renderQueue;
-			mainTexture = source.mainTexture;
 			name = source.name;
 		}
 
@@ -145,13 +142,7 @@ namespace UnityEngine
 
 		private Material[] m_materials = new Material[0];
 
-		// As Unity: sharedMaterial(s) are the assigned materials; material(s) first turn each into this renderer's own copy.
-		public Material sharedMaterial
-		{
-			get { return m_materials.Length > 0 ? m_materials[0] : null; }
-			set { m_materials = new Material[] { value }; }
-		}
-
+		// As Unity: sharedMaterials are the assigned materials; material(s) first turn each into this renderer's own copy.
 		public Material[] sharedMaterials
 		{
 			get { return (Material[])m_materials.Clone(); }
@@ -169,7 +160,7 @@ namespace UnityEngine
 				MakeOwn(0);
 				return m_materials[0];
 			}
-			set { sharedMaterial = value; }
+			set { m_materials = new Material[] { value }; }
 		}
 
 		public Material[] materials
@@ -205,37 +196,12 @@ namespace UnityEngine
 	public class Mesh : Object
 	{
 		public Vector3[] vertices = new Vector3[0];
-		public Vector3[] normals = new Vector3[0];
 		public Vector2[] uv = new Vector2[0];
 		public int[] triangles = new int[0];
 
-		public void Clear()
-		{
-			vertices = new Vector3[0];
-			normals = new Vector3[0];
-			uv = new Vector2[0];
-			triangles = new int[0];
-		}
-
-		// Each vertex's normal: the normalised sum of the normals of the triangles that use it.
+		// Normals are not kept: nothing is lit.
 		public void RecalculateNormals()
 		{
-			Vector3[] result = new Vector3[vertices.Length];
-			for (int i = 0; i + 2 < triangles.Length; i += 3)
-			{
-				int a = triangles[i];
-				int b = triangles[i + 1];
-				int c = triangles[i + 2];
-				Vector3 n = Vector3.Cross(vertices[b] - vertices[a], vertices[c] - vertices[a]);
-				result[a] += n;
-				result[b] += n;
-				result[c] += n;
-			}
-			for (int i = 0; i < result.Length; i++)
-			{
-				result[i] = result[i].normalized;
-			}
-			normals = result;
 		}
 
 		// Bounds are not kept: nothing is drawn or culled.
@@ -246,13 +212,7 @@ namespace UnityEngine
 
 	public class MeshFilter : Component
 	{
-		public Mesh sharedMesh;
-
-		public Mesh mesh
-		{
-			get { return sharedMesh; }
-			set { sharedMesh = value; }
-		}
+		public Mesh mesh;
 	}
 
 	public class TextMesh : Component

@@ -11,7 +11,7 @@ namespace UnityEngine
 		// The prefab's main asset (a prefab GameObject), or null when there is no such file; loaded once a file (again after EngineHost.Reset destroyed it).
 		public static Object Load(string path)
 		{
-			string file = Path.Combine(Application.dataPath ?? string.Empty, "Resources", path + ".prefab");
+			string file = Path.Combine(Application.dataPath, "Resources", path + ".prefab");
 			Object found;
 			if (s_loaded.TryGetValue(file, out found) && found != null)
 			{
@@ -21,7 +21,7 @@ namespace UnityEngine
 			{
 				return null;
 			}
-			AssetBundle bundle = AssetBundle.Parse(File.ReadAllBytes(file), file);
+			AssetBundle bundle = AssetBundle.Parse(File.ReadAllBytes(file));
 			if (bundle == null)
 			{
 				return null;

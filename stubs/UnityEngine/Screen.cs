@@ -9,17 +9,17 @@ namespace UnityEngine
 
 		public static int width
 		{
-			get { return EngineHost.screenWidth; }
+			get { return 1024; }
 		}
 
 		public static int height
 		{
-			get { return EngineHost.screenHeight; }
+			get { return 768; }
 		}
 
 		public static float dpi
 		{
-			get { return EngineHost.dpi; }
+			get { return 96f; }
 		}
 
 		internal static void ResetState()

@@ -22,10 +22,5 @@ namespace UnityEngine
 		{
 			get { return (float)(Engine.s_time - Engine.s_levelLoadTime); }
 		}
-
-		public static int frameCount
-		{
-			get { return Engine.s_frameCount; }
-		}
 	}
 }

@@ -1,10 +1,9 @@
 // Stand-in for Unity's engine: Transform (local pose stored, world pose through the parent chain).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform m_parent;
 		internal List<Transform> m_children = new List<Transform>();
@@ -88,29 +87,11 @@ namespace UnityEngine
 			set { rotation = FromUpTo(value); }
 		}
 
-		public Vector3 right
-		{
-			get { return rotation * Vector3.right; }
-		}
-
 		// Setting the parent keeps the world pose.
 		public Transform parent
 		{
 			get { return m_parent; }
 			set { SetParentKeepWorld(value); }
-		}
-
-		public Transform root
-		{
-			get
-			{
-				Transform t = this;
-				while (!ReferenceEquals(t.m_parent, null))
-				{
-					t = t.m_parent;
-				}
-				return t;
-			}
 		}
 
 		public int childCount
@@ -121,11 +102,6 @@ namespace UnityEngine
 		public Transform GetChild(int index)
 		{
 			return m_children[index];
-		}
-
-		public IEnumerator GetEnumerator()
-		{
-			return new List<Transform>(m_children).GetEnumerator();
 		}
 
 		// A direct child by name, or a path "A/B" of children (inactive ones included).
@@ -178,11 +154,6 @@ namespace UnityEngine
 			Vector3 inParent = ReferenceEquals(m_parent, null) ? point : m_parent.InverseTransformPoint(point);
 			Vector3 unrotated = Quaternion.Inverse(m_localRotation) * (inParent - m_localPosition);
 			return new Vector3(Divide(unrotated.x, m_localScale.x), Divide(unrotated.y, m_localScale.y), Divide(unrotated.z, m_localScale.z));
-		}
-
-		public Vector3 TransformDirection(Vector3 direction)
-		{
-			return rotation * direction;
 		}
 
 		internal void SetParentKeepWorld(Transform newParent)

@@ -28,31 +28,6 @@ namespace UnityEngine
 			get { return Mathf.Sqrt(x * x + y * y); }
 		}
 
-		public Vector2 normalized
-		{
-			get
-			{
-				Vector2 v = this;
-				v.Normalize();
-				return v;
-			}
-		}
-
-		public void Normalize()
-		{
-			float m = magnitude;
-			if (m > 1E-05f)
-			{
-				x /= m;
-				y /= m;
-			}
-			else
-			{
-				x = 0f;
-				y = 0f;
-			}
-		}
-
 		public static float Distance(Vector2 a, Vector2 b)
 		{
 			return (a - b).magnitude;
@@ -102,16 +77,6 @@ namespace UnityEngine
 		public static bool operator !=(Vector2 a, Vector2 b)
 		{
 			return !(a == b);
-		}
-
-		public static implicit operator Vector3(Vector2 v)
-		{
-			return new Vector3(v.x, v.y, 0f);
-		}
-
-		public static implicit operator Vector2(Vector3 v)
-		{
-			return new Vector2(v.x, v.y);
 		}
 
 		public override bool Equals(object other)

@@ -1,9 +1,8 @@
-// Stand-in for Unity's engine: WWW fetches file:// paths and http(s):// URLs at once in its constructor, so the frame-stepped host stays deterministic.
+// Stand-in for Unity's engine: WWW fetches file:// paths and http:// URLs at once in its constructor, so the frame-stepped host stays deterministic.
 using System;
 using System.IO;
 using System.Net.Http;
 using System.Text;
-using System.Threading.Tasks;
 
 namespace UnityEngine
 {
@@ -23,7 +22,7 @@ namespace UnityEngine
 			Fetch();
 		}
 
-		// From the cache when this url and version were kept before; else fetched, and kept when it is a bundle.
+		// From the cache when this url and version were kept before; else fetched, and kept.
 		private WWW(string url, int version)
 		{
 			m_url = url;
@@ -34,28 +33,16 @@ namespace UnityEngine
 				return;
 			}
 			Fetch();
-			if (m_error != null)
+			if (m_error == null)
 			{
-				return;
+				Directory.CreateDirectory(Path.GetDirectoryName(cached));
+				File.WriteAllBytes(cached, m_bytes);
 			}
-			if (assetBundle == null)
-			{
-				m_error = "The AssetBundle '" + url + "' can't be loaded because it is not a valid asset bundle.";
-				m_bytes = new byte[0];
-				return;
-			}
-			Directory.CreateDirectory(Path.GetDirectoryName(cached));
-			File.WriteAllBytes(cached, m_bytes);
 		}
 
 		public static WWW LoadFromCacheOrDownload(string url, int version)
 		{
 			return new WWW(url, version);
-		}
-
-		public string url
-		{
-			get { return m_url; }
 		}
 
 		public bool isDone
@@ -81,15 +68,7 @@ namespace UnityEngine
 
 		public string text
 		{
-			get
-			{
-				string s = Encoding.UTF8.GetString(m_bytes);
-				if (s.Length > 0 && s[0] == '\uFEFF')
-				{
-					s = s.Substring(1);
-				}
-				return s;
-			}
+			get { return Encoding.UTF8.GetString(m_bytes); }
 		}
 
 		// The bytes read as a stand-in bundle (once), or null when they are not one.
@@ -100,7 +79,7 @@ namespace UnityEngine
 				if (!m_bundleRead)
 				{
 					m_bundleRead = true;
-					m_bundle = AssetBundle.Parse(m_bytes, m_url);
+					m_bundle = AssetBundle.Parse(m_bytes);
 				}
 				return m_bundle;
 			}
@@ -131,40 +110,22 @@ namespace UnityEngine
 			return (b[at] << 24) | (b[at + 1] << 16) | (b[at + 2] << 8) | b[at + 3];
 		}
 
+		// file:// paths from disk, anything else over HTTP.
 		private void Fetch()
 		{
-			if (m_url == null)
+			if (m_url.StartsWith("file://"))
 			{
-				m_error = "URL is null";
-				return;
-			}
-			if (m_url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
-			{
-				string path = Uri.UnescapeDataString(m_url.Substring("file://".Length));
+				string path = m_url.Substring("file://".Length);
 				try
 				{
 					m_bytes = File.ReadAllBytes(path);
 				}
-				catch (Exception e)
+				catch (IOException)
 				{
-					if (!(e is IOException || e is UnauthorizedAccessException || e is ArgumentException || e is NotSupportedException))
-					{
-						throw;
-					}
 					m_error = "Couldn't open file " + path;
 				}
 				return;
 			}
-			if (m_url.StartsWith("http://", StringComparison.OrdinalIgnoreCase) || m_url.StartsWith("https://", StringComparison.OrdinalIgnoreCase))
-			{
-				FetchHttp();
-				return;
-			}
-			m_error = "<url> malformed";
-		}
-
-		private void FetchHttp()
-		{
 			if (s_client == null)
 			{
 				s_client = new HttpClient();
@@ -172,35 +133,17 @@ namespace UnityEngine
 			}
 			try
 			{
-				using (HttpRequestMessage request = new HttpRequestMessage(HttpMethod.Get, m_url))
-				using (HttpResponseMessage response = s_client.Send(request))
+				using (HttpResponseMessage response = s_client.Send(new HttpRequestMessage(HttpMethod.Get, m_url)))
 				{
 					if (!response.IsSuccessStatusCode)
 					{
 						m_error = (int)response.StatusCode + " " + response.ReasonPhrase;
 						return;
 					}
-					using (Stream stream = response.Content.ReadAsStream())
-					using (MemoryStream memory = new MemoryStream())
-					{
-						stream.CopyTo(memory);
-						m_bytes = memory.ToArray();
-					}
+					m_bytes = response.Content.ReadAsByteArrayAsync().Result;
 				}
 			}
 			catch (HttpRequestException)
-			{
-				m_error = "Couldn't connect to host";
-			}
-			catch (TaskCanceledException)
-			{
-				m_error = "Timed out";
-			}
-			catch (UriFormatException)
-			{
-				m_error = "<url> malformed";
-			}
-			catch (IOException)
 			{
 				m_error = "Couldn't connect to host";
 			}
