@@ -8,7 +8,6 @@ using UnityEngine;
 
 public static class Program
 {
-	const float Step = 1f / 30f;
 	static readonly Vector2 Centre = new Vector2(512f, 384f);
 
 	public static int Main(string[] args)
@@ -78,7 +77,6 @@ public static class Program
 		}
 
 		EngineHost.SendToAll("OnApplicationQuit");
-		PlayerPrefs.Save();
 		return 0;
 	}
 
@@ -117,7 +115,7 @@ public static class Program
 			UICamera.hoveredObject = target;
 			EngineHost.MouseDown(Vector2.zero);
 			target.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-			Frames(w[0] == "hold" ? Num(w[w.Length - 1]) : Step);
+			Frames(w[0] == "hold" ? Num(w[w.Length - 1]) : EngineHost.frameStep);
 			EngineHost.MouseUp(Vector2.zero);
 			if (target)
 			{
@@ -125,13 +123,13 @@ public static class Program
 				if (w[0] == "click")
 					target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			}
-			Frames(Step);
+			Frames(EngineHost.frameStep);
 			UICamera.hoveredObject = null;
 			Frames(0.25f);
 			break;
 		case "key":
 			EngineHost.KeyDown((KeyCode)Enum.Parse(typeof(KeyCode), w[1], true));
-			Frames(Step);
+			Frames(EngineHost.frameStep);
 			break;
 		case "tap":
 		case "doubletap":
@@ -139,9 +137,9 @@ public static class Program
 			for (int i = 0; i < (w[0] == "tap" ? 1 : 2); i++)
 			{
 				EngineHost.MouseDown(p);
-				Frames(Step);
+				Frames(EngineHost.frameStep);
 				EngineHost.MouseUp(p);
-				Frames(Step);
+				Frames(EngineHost.frameStep);
 			}
 			Frames(0.25f);
 			break;
@@ -167,7 +165,7 @@ public static class Program
 			break;
 		case "gyro":
 			EngineHost.SetGyroAttitude(Quaternion.Euler(Num(w[1]), Num(w[2]), Num(w[3])));
-			Frames(Step);
+			Frames(EngineHost.frameStep);
 			break;
 		case "type":
 			GameObject field = Resolve(w[1], false);
@@ -178,7 +176,7 @@ public static class Program
 				return;
 			}
 			input.value = rest.Substring(w[1].Length).Trim();
-			Frames(Step);
+			Frames(EngineHost.frameStep);
 			break;
 		case "show":
 			if (rest.Length == 0)
@@ -202,7 +200,7 @@ public static class Program
 
 	static int Count(float seconds)
 	{
-		return (int)Math.Ceiling(seconds / Step - 0.001f);
+		return (int)Math.Ceiling(seconds / EngineHost.frameStep - 0.001f);
 	}
 
 	// Runs frames for that long (at least one for a positive time); stops on Application.Quit.

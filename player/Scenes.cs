@@ -172,7 +172,6 @@ public static partial class Scenes
 				Label<UILabel>("Label", button).text = e.ToString();
 		}
 
-		ui.syncCloud = Make("SyncCloud", panel);
 		ui.loadingOverlay = Make("LoadingOverlay", panel);
 		Label<UILabel>("Label", ui.loadingOverlay).text = "Loading...";
 		ui.loadingOverlay.SetActive(false);

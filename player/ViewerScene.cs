@@ -351,12 +351,7 @@ public static partial class Scenes
 	// An object at a local position under a parent (or at a world position), unrotated, unscaled.
 	static GameObject VMake(string name, GameObject parent, Vector3 localPosition)
 	{
-		GameObject go = new GameObject(name);
-		if (parent != null)
-		{
-			go.transform.parent = parent.transform;
-			go.layer = parent.layer;
-		}
+		GameObject go = Make(name, parent);
 		go.transform.localPosition = localPosition;
 		go.transform.localRotation = Quaternion.identity;
 		go.transform.localScale = Vector3.one;

@@ -168,6 +168,7 @@ public class ComponentTests : IDisposable
 	{
 		EngineHost.Reset();
 		EngineHost.persistentDataPath = data;
+		EngineHost.dataPath = Program.FindAssets();
 		EngineHost.RegisterLevel(0, Scenes.Viewer);
 		EngineHost.Start();
 		Frames(8f);
@@ -205,6 +206,7 @@ public class ComponentTests : IDisposable
 	{
 		EngineHost.Reset();
 		EngineHost.persistentDataPath = data;
+		EngineHost.dataPath = Program.FindAssets();
 		EngineHost.RegisterLevel(0, Scenes.Splash);
 		EngineHost.RegisterLevel(1, Scenes.ID);
 		EngineHost.Start();

@@ -13,7 +13,7 @@ namespace UnityEngine
 	{
 		public const float frameStep = 1f / 30f;
 
-		public static string dataPath = FindDataPath();
+		public static string dataPath;
 		public static string persistentDataPath = Path.Combine(Path.GetTempPath(), "Scann3D", "persistent");
 		public static bool supportsGyroscope;
 		public static bool quitRequested;
@@ -102,26 +102,6 @@ namespace UnityEngine
 			quitRequested = false;
 			GL.ResetState();
 			PlayerPrefs.ResetState();
-		}
-
-		// The nearest src/Assets above the working folder or the program's folder.
-		private static string FindDataPath()
-		{
-			string[] starts = new string[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory };
-			foreach (string start in starts)
-			{
-				DirectoryInfo dir = new DirectoryInfo(start);
-				while (dir != null)
-				{
-					string candidate = Path.Combine(dir.FullName, "src", "Assets");
-					if (Directory.Exists(candidate))
-					{
-						return candidate;
-					}
-					dir = dir.Parent;
-				}
-			}
-			return Path.Combine(Directory.GetCurrentDirectory(), "src", "Assets");
 		}
 	}
 

@@ -67,10 +67,5 @@ namespace UnityEngine
 			Values().Clear();
 			Write();
 		}
-
-		// Every change is already written.
-		public static void Save()
-		{
-		}
 	}
 }
