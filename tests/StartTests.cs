@@ -95,6 +95,14 @@ public class StartTests : IDisposable
 		Assert.Equal(PropertyImportState.READYTOVIEW, db["HV01"].importState);
 		Assert.Equal(3, db["HV01"].photoTextures.Count);
 		Assert.Equal(PropertyImportState.AVAILABLE, db["PK02"].importState);
+
+		// Every property cached: three loaders each at start.
+		Run("outliner", Loaded + "click MediumRow(Clone)#1/Col2/Cell/Card(Clone)\nclick DOWNLOADCURRENT\nclick MediumRow(Clone)#1/Col3/Cell/Card(Clone)\nclick DOWNLOADCURRENT\n"
+			+ "click MediumRow(Clone)#2/Col1/Cell/Card(Clone)\nclick DOWNLOADCURRENT\nwait 0.5");
+		string third = Run("outliner", Loaded);
+		Assert.DoesNotContain("Exception", third);
+		foreach (ImportedProperty property in Data().propertyDatabase.Values)
+			Assert.Equal(PropertyImportState.READYTOVIEW, property.importState);
 	}
 
 	[Fact]
@@ -156,9 +164,11 @@ public class StartTests : IDisposable
 		Run("outliner", Loaded + "click SORT\nclick SORT");
 		Assert.Equal("Sort by: Price", Text("SORT/Label"));
 		Assert.Equal("Lakehouse,Parkside,Harbourview,Hillcrest", Names());
-		Run("outliner", Loaded + "click SORT\nclick SORT\nclick SORT\nclick REVERSESORT");
+		Run("outliner", Loaded + "click SORT\nclick SORT\nclick SORT");
 		Assert.Equal("Sort by: Type", Text("SORT/Label"));
-		Assert.Equal("Hillcrest,Harbourview,Parkside,Lakehouse", Names());
+		Assert.Equal("Lakehouse,Parkside,Hillcrest,Harbourview", Names());
+		Run("outliner", Loaded + "click SORT\nclick SORT\nclick SORT\nclick REVERSESORT");
+		Assert.Equal("Harbourview,Hillcrest,Parkside,Lakehouse", Names());
 	}
 
 	[Fact]
@@ -226,6 +236,13 @@ public class StartTests : IDisposable
 		Assert.Equal(1, Application.loadedLevel);
 		Assert.Equal(PropertyImportState.AVAILABLE, Data().propertyDatabase["HV01"].importState);
 		Assert.Equal(4, Cards().Count);
+
+		// From the viewer's SceneButtons: the viewed property goes too, so viewing again sets up one.
+		const string view = "click DOWNLOADCURRENT\nclick VIEWCURRENT\nwait 0.5\n";
+		Run("outliner", Loaded + view + "click ClearCache\nwait 0.3");
+		Assert.True(GameObject.Find("LoadedProperty") == null);
+		Run("outliner", Loaded + view + "click Synchronise\n" + Loaded + view);
+		Assert.Equal(2, PlayerHarness.Get<Property>("LoadedProperty").floorCount);
 	}
 
 	[Fact]

@@ -246,13 +246,14 @@ public class ToolTests : IDisposable
 				state += name.Substring(0, 2) + tween.direction.ToString()[0] + tween.tweenFactor.ToString("0.#") + (name == "ToolsWidget" ? "@" + tween.transform.localPosition.y : "") + " ";
 			}
 			GameObject banner = GameObject.Find("BannerOverlay");
-			return state + "banner " + (banner != null && banner.transform.Find("UXHelp").gameObject.activeSelf) + " line " + PlayerHarness.Get<UISprite>("MeasureLine").color;
+			return state + "banner " + (banner != null && banner.transform.Find("UXHelp").gameObject.activeSelf) + " line " + PlayerHarness.Get<UISprite>("MeasureLine").color + " box " + PlayerHarness.Get<UISprite>("MeasureBox").color;
 		};
 		List<string> seen = Probed("standalone Harbourview", "wait 9\nclick ToolsRollout\nwait 0.5\n#?\nclick ToolsRollout\nwait 0.5\n#?\n"
 			+ "click GyroRolloutButton\nwait 0.5\n#?\nclick OculusRolloutButton\nwait 0.5\n#?\n"
 			+ "click HelpBanner\n#?\ntap 512 600\n#?\nwait 4.5\n#?\nclick HelpBanner\n#?\n"
-			+ "click MeasureLine\n#?\ntap 150 300\ntap 870 300\n#?", ui);
-		const string white = " line RGBA(1.000, 1.000, 1.000, 1.000)", orange = " line RGBA(1.000, 0.500, 0.000, 1.000)";
+			+ "click MeasureLine\n#?\ntap 150 300\ntap 870 300\n#?\nclick MeasureBox\n#?\ntap 600 180\ntap 750 240\n#?", ui);
+		const string w = "RGBA(1.000, 1.000, 1.000, 1.000)", o = "RGBA(1.000, 0.500, 0.000, 1.000)";
+		const string white = " line " + w + " box " + w, orange = " line " + o + " box " + w;
 		Assert.Equal(new[]
 		{
 			// Tools rolled out (forward to the end), the others played back; again: rolled in.
@@ -268,6 +269,9 @@ public class ToolTests : IDisposable
 			"MoR0 FlR0 MeR0 ToR0@0 GyR0 OcF1 banner False" + white,
 			// The line tool's button: the activated colour while measuring, back when done.
 			"MoR0 FlR0 MeR0 ToR0@0 GyR0 OcF1 banner False" + orange,
+			"MoR0 FlR0 MeR0 ToR0@0 GyR0 OcF1 banner False" + white,
+			// The box's button likewise.
+			"MoR0 FlR0 MeR0 ToR0@0 GyR0 OcF1 banner False line " + w + " box " + o,
 			"MoR0 FlR0 MeR0 ToR0@0 GyR0 OcF1 banner False" + white,
 		}, seen.ToArray());
 	}

@@ -29,7 +29,7 @@ public class DataManager : MonoBehaviour
         DontDestroyOnLoad(this.gameObject);
 
         //initialises the WWW pool which we get from at loading time
-        WWWDataLoaderManager.Initialise(10);
+        WWWDataLoaderManager.Initialise(12);
         ApplicationSettings.coroutineManager = GetComponent<CoroutineManager>();
 
         //our loader settings contains all our bootstrap settings, 
@@ -188,6 +188,7 @@ public class DataManager : MonoBehaviour
         UnloadBundles();
         PlayerPrefs.DeleteAll();
         Destroy(this.gameObject);
+        Destroy(GameObject.Find("LoadedProperty"));
 
         Application.LoadLevel(0);
     }
@@ -259,6 +260,7 @@ public class DataManager : MonoBehaviour
 		PlayerPrefs.DeleteAll();
         Caching.CleanCache();
 		Destroy(this.gameObject);
+		Destroy(GameObject.Find("LoadedProperty"));
         
 		Application.LoadLevel(0);
 	}

@@ -64,7 +64,7 @@ public class PropertySorter
 
     private static int StatusComparer(PropertyUI x, PropertyUI y)
     {
-        return 1;
+        return x.associatedProperty.propertyInfo.Find("status").CompareTo(y.associatedProperty.propertyInfo.Find("status"));
     }
 
     

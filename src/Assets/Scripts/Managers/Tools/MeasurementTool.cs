@@ -64,6 +64,7 @@ public class MeasurementTool : UserTool
         {
             applicationManager.uiManager.DeactivateButton(applicationManager.uiManager.btnMeasureArea);
             applicationManager.uiManager.DeactivateButton(applicationManager.uiManager.btnMeasureLine);
+            applicationManager.uiManager.DeactivateButton(applicationManager.uiManager.btnMeasureBox);
         }
     }
 
