@@ -31,14 +31,14 @@ public static class Program
 				flow = args[i];
 				standaloneName = args[++i];
 			}
-			else if (args[i] == "outliner" || args[i] == "id")
+			else if (args[i] == "outliner" || args[i] == "id" || args[i] == "viewer")
 				flow = args[i];
 			else
 				flow = null;
 		}
 		if (flow == null)
 		{
-			Console.WriteLine("usage: player (outliner | id | standalone NAME) [--host URL] [--gyro]   (commands on standard input)");
+			Console.WriteLine("usage: player (outliner | id | standalone NAME | viewer) [--host URL] [--gyro]   (commands on standard input)");
 			return 1;
 		}
 
@@ -49,14 +49,19 @@ public static class Program
 		Directory.CreateDirectory(data);
 		EngineHost.persistentDataPath = data;
 
-		EngineHost.RegisterLevel(0, Scenes.Splash);
-		if (flow == "outliner")
-			EngineHost.RegisterLevel(1, Scenes.Outliner);
-		else if (flow == "id")
-			EngineHost.RegisterLevel(1, Scenes.ID);
+		if (flow == "viewer")
+			EngineHost.RegisterLevel(0, Scenes.Viewer);
 		else
-			EngineHost.RegisterLevel(1, delegate { Scenes.Standalone(standaloneName); });
-		EngineHost.RegisterLevel(2, Scenes.Viewer);
+		{
+			EngineHost.RegisterLevel(0, Scenes.Splash);
+			if (flow == "outliner")
+				EngineHost.RegisterLevel(1, Scenes.Outliner);
+			else if (flow == "id")
+				EngineHost.RegisterLevel(1, Scenes.ID);
+			else
+				EngineHost.RegisterLevel(1, delegate { Scenes.Standalone(standaloneName); });
+			EngineHost.RegisterLevel(2, Scenes.Viewer);
+		}
 		EngineHost.Start();
 
 		string line;
@@ -170,12 +175,16 @@ public static class Program
 		case "type":
 			GameObject field = Resolve(w[1], false);
 			UIInput input = field == null ? null : field.GetComponent<UIInput>();
-			if (input == null)
+			UIPopupList popup = field == null ? null : field.GetComponent<UIPopupList>();
+			if (input == null && popup == null)
 			{
 				Console.WriteLine("no active input " + w[1]);
 				return;
 			}
-			input.value = rest.Substring(w[1].Length).Trim();
+			if (input != null)
+				input.value = rest.Substring(w[1].Length).Trim();
+			else
+				popup.value = rest.Substring(w[1].Length).Trim();
 			Frames(EngineHost.frameStep);
 			break;
 		case "show":
@@ -336,7 +345,7 @@ public static class Program
 		return index >= 1 && index <= found.Count ? found[index - 1] : null;
 	}
 
-	// The object's state and each component's public values of simple types.
+	// The object's state and each component's public values of simple types, and of textures by name.
 	static void Show(string name)
 	{
 		GameObject go = Resolve(name, true);
@@ -361,11 +370,12 @@ public static class Program
 				FieldInfo f = m as FieldInfo;
 				System.Reflection.PropertyInfo p = m as System.Reflection.PropertyInfo;
 				Type type = f != null ? f.FieldType : p != null && p.CanRead && p.GetIndexParameters().Length == 0 ? p.PropertyType : null;
-				if (type == null || !(type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Quaternion) || type == typeof(Color)))
+				if (type == null || !(typeof(Texture).IsAssignableFrom(type) || type.IsPrimitive || type.IsEnum || type == typeof(string) || type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(Quaternion) || type == typeof(Color)))
 					continue;
 				try
 				{
-					values.Add(m.Name + "=" + Text(f != null ? f.GetValue(c) : p.GetValue(c, null)));
+					object value = f != null ? f.GetValue(c) : p.GetValue(c, null);
+					values.Add(m.Name + "=" + Text(value is Texture ? ((Texture)value).name : value));
 				}
 				catch (Exception)
 				{

@@ -13,7 +13,7 @@ public static partial class Scenes
 	{
 		if (GameObject.Find("DataManager") == null)
 		{
-			// The viewer built as the first level (a test): no splash made the DataManager.
+			// The viewer built as the first level (the FLOW viewer): no splash made the DataManager.
 			GameObject dataGO = new GameObject("DataManager");
 			DataManager data = dataGO.AddComponent<DataManager>();
 			dataGO.AddComponent<CoroutineManager>();
@@ -158,9 +158,9 @@ public static partial class Scenes
 		VButton("MeasureRollout", panel, -150f, -334f).AddComponent<RolloutButton>().attachedWidget = measureWidget;
 		GameObject toolsRollout = VButton("ToolsRollout", panel, -50f, -334f);
 		toolsRollout.AddComponent<RolloutButton>().attachedWidget = toolsWidget;
-		// NGUI's way: a play tween on the button aimed at its widget, its direction flipped by ToggleButton.Toggle (an inspector-wired click).
+		// NGUI's way: a play tween on the button aimed at its widget, its direction flipped by ToggleButton.Toggle (on the button's onClick).
 		toolsRollout.AddComponent<UIPlayTween>().tweenTarget = toolsWidget.gameObject;
-		toolsRollout.AddComponent<ToggleButton>();
+		EventDelegate.Add(toolsRollout.AddComponent<UIButton>().onClick, toolsRollout.AddComponent<ToggleButton>().Toggle);
 
 		// Modes (left column).
 		ui.modeBtnDollhouse = VEventButton("Home", modeWidget.gameObject, VLeft(0), ViewerEvent.STARTHOME);

@@ -143,35 +143,24 @@ public class ComponentTests : IDisposable
 	[Fact]
 	public void ViewerWidgetsShowTheInfoPanelRollByTheirOffsetAndOfferTheLanguages()
 	{
-		string output = Run(Viewer + "click InfoShow\nshow PropertyInfoPanel\nclick InfoHide\nclick ModeRollout\nwait 0.5");
+		string output = Run(Viewer + "type LanguagePopup French\nclick ToolsRollout\nshow ToolsRollout\nclick ToolsRollout\nshow ToolsRollout\n"
+			+ "click InfoShow\nshow PropertyInfoPanel\nclick InfoHide\nclick ModeRollout\nwait 0.5");
 		Assert.Contains("PropertyInfoPanel active=True", output);
 		Assert.False(GameObject.Find("PropertyInfoPanel") != null);
 		Near(new Vector3(-120f, 0f, 0f), GameObject.Find("ModeWidget").transform.localPosition);
 
-		UIPopupList popup = PlayerHarness.Get<UIPopupList>("LanguagePopup");
-		Assert.Equal(new string[] { "English", "French" }, popup.items.ToArray());
-		Assert.Equal("English", popup.value);
-		popup.value = "French";
+		Assert.Equal(new string[] { "English", "French" }, PlayerHarness.Get<UIPopupList>("LanguagePopup").items.ToArray());
 		Assert.Equal("French", Localization.language);
 
-		// The tools rollout's play tween: each Toggle (its click, wired in NGUI's inspector) flips the direction.
-		UIPlayTween play = PlayerHarness.Get<UIPlayTween>("ToolsRollout");
-		Assert.Equal(AnimationOrTween.Direction.Forward, play.playDirection);
-		play.SendMessage("Toggle");
-		Assert.Equal(AnimationOrTween.Direction.Reverse, play.playDirection);
-		play.SendMessage("Toggle");
-		Assert.Equal(AnimationOrTween.Direction.Forward, play.playDirection);
+		// The tools rollout's play tween: each click runs ToggleButton.Toggle (its UIButton.onClick), flipping the direction.
+		int at = output.IndexOf("playDirection=Reverse");
+		Assert.True(at > 0 && output.IndexOf("playDirection=Forward", at) > 0);
 	}
 
 	[Fact]
 	public void ViewerWithoutAPropertyShowsTheDebugPlaceholderAndBlendsTheCameraMatrix()
 	{
-		EngineHost.Reset();
-		EngineHost.persistentDataPath = data;
-		EngineHost.dataPath = Program.FindAssets();
-		EngineHost.RegisterLevel(0, Scenes.Viewer);
-		EngineHost.Start();
-		Frames(8f);
+		PlayerHarness.Run("viewer", "wait 8", data);
 
 		Property property = PlayerHarness.Get<Property>("LoadedProperty");
 		Assert.NotNull(property.GetComponent<DebugProperty>());

@@ -128,7 +128,7 @@ public class StartTests : IDisposable
 	[Fact]
 	public void OutlinerShowsACardPerPropertyWithBannersAndSelectsTheClickedOne()
 	{
-		string output = Run("outliner", Loaded + "show PropertyBar/Address\nclick MediumRow(Clone)#1/Col2/Cell/Card(Clone)");
+		string output = Run("outliner", Loaded + "show PropertyBar/Address\nshow MediumRow(Clone)#1/Col1/Cell/Card(Clone)/Thumbnail\nclick MediumRow(Clone)#1/Col2/Cell/Card(Clone)");
 		Assert.Contains("text=\"12 Harbour Street\"", output);
 		List<PropertyUI> cards = Cards();
 		Assert.Equal("Harbourview,Parkside,Hillcrest,Lakehouse", Names());
@@ -137,7 +137,7 @@ public class StartTests : IDisposable
 		Assert.Equal("Balmain", cards[0].suburb.text);
 		Assert.Equal("Water views on two levels", cards[0].title.text);
 		Assert.StartsWith("A two-storey terrace", cards[0].description.text);
-		Assert.Equal("Harbourview_thumb", cards[0].thumbnailUI.mainTexture.name);
+		Assert.Contains("mainTexture=\"Harbourview_thumb\"", output);
 		string[] banners = { "Sold", "Featured", "New" };
 		Color[] colours = { Color.red, Color.yellow, Color.blue };
 		for (int i = 0; i < 3; i++)

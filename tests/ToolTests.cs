@@ -134,19 +134,19 @@ public class ToolTests : IDisposable
 	[Fact]
 	public void PhotoToggleShowsTheFirstPhotoNextAndPreviousWrapAndAPhotoButtonShowsItsIndex()
 	{
-		Func<string> photo = delegate
+		// The photo each "show Photo" printed, or off.
+		Func<string, string> photos = delegate(string output)
 		{
-			GameObject viewer = GameObject.Find("PhotoViewer");
-			return viewer == null ? "off" : PlayerHarness.Get<UITexture>("Photo").mainTexture.name;
+			return string.Join(",", Regex.Matches(output, "^Photo active=(\\w+).*\n.*mainTexture=\"?(\\w*)", RegexOptions.Multiline).Select(delegate(Match x) { return x.Groups[1].Value == "True" ? x.Groups[2].Value.Replace("Harbourview_", "") : "off"; }));
 		};
-		List<string> seen = Probed("outliner", "wait 3.5\nclick DOWNLOADCURRENT\nclick VIEWCURRENT\nwait 2\nclick PhotoToggle\n#?\nclick PhotoPrevious\n#?\n"
-			+ "click PhotoNext\n#?\nclick PhotoNext\n#?\nclick PhotoThird\n#?\nclick PhotoToggle\n#?", photo);
-		Assert.Equal(new[] { "Kitchen", "Garden", "Kitchen", "Lounge", "Garden", "off" }, seen.ConvertAll(delegate(string n) { return n.Replace("Harbourview_", ""); }).ToArray());
+		string seen = PlayerHarness.Run("outliner", "wait 3.5\nclick DOWNLOADCURRENT\nclick VIEWCURRENT\nwait 2\nclick PhotoToggle\nshow Photo\nclick PhotoPrevious\nshow Photo\n"
+			+ "click PhotoNext\nshow Photo\nclick PhotoNext\nshow Photo\nclick PhotoThird\nshow Photo\nclick PhotoToggle\nshow Photo");
+		Assert.Equal("Kitchen,Garden,Kitchen,Lounge,Garden,off", photos(seen));
 		Assert.Equal(ePhotoToolState.DISABLED, PlayerHarness.Get<PhotoTool>("PhotoTool").eToolState);
 
 		// Standalone: no property selected in the catalogue, so no photos; the toggle leaves the viewer off.
-		seen = Probed("standalone Harbourview", "wait 4\nclick PhotoToggle\n#?\nclick PhotoToggle\n#?", photo);
-		Assert.Equal(new[] { "off", "off" }, seen.ToArray());
+		seen = PlayerHarness.Run("standalone Harbourview", "wait 4\nclick PhotoToggle\nshow Photo\nclick PhotoToggle\nshow Photo");
+		Assert.Equal("off,off", photos(seen));
 		Assert.Equal(ePhotoToolState.DISABLED, PlayerHarness.Get<PhotoTool>("PhotoTool").eToolState);
 	}
 

@@ -1,4 +1,4 @@
-// Replacement for NGUI (a small working replacement written for this project): slider, input field and popup list.
+// Replacement for NGUI (a small working replacement written for this project): slider, input field, popup list and button.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -45,5 +45,16 @@ public class UIPopupList : MonoBehaviour
 			EventDelegate.Execute(onChange);
 			current = old;
 		}
+	}
+}
+
+public class UIButton : MonoBehaviour
+{
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
+	// A click runs the methods listed on onClick.
+	void OnClick()
+	{
+		EventDelegate.Execute(onClick);
 	}
 }

@@ -116,7 +116,9 @@ namespace UnityEngine
 		private static bool s_building;
 		private static bool s_inFrame;
 		private static bool s_loading;
-		private static int s_pendingLevel = -1;
+		// No load asked for (Application.LoadLevel(-1) is asked for and fails like any level not built).
+		private const int NoLevel = int.MinValue;
+		private static int s_pendingLevel = NoLevel;
 		private static GameObject s_mouseTarget;
 
 		internal static int s_frameCount;
@@ -141,7 +143,7 @@ namespace UnityEngine
 			s_building = false;
 			s_inFrame = false;
 			s_loading = false;
-			s_pendingLevel = -1;
+			s_pendingLevel = NoLevel;
 			s_mouseTarget = null;
 			s_frameCount = 0;
 			s_time = 0;
@@ -836,10 +838,10 @@ namespace UnityEngine
 
 		private static void ProcessLevelLoads()
 		{
-			while (s_pendingLevel >= 0)
+			while (s_pendingLevel != NoLevel)
 			{
 				int index = s_pendingLevel;
-				s_pendingLevel = -1;
+				s_pendingLevel = NoLevel;
 				s_loading = true;
 				try
 				{
