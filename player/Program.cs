@@ -181,10 +181,11 @@ public static class Program
 				Console.WriteLine("no active input " + w[1]);
 				return;
 			}
+			string text = rest.Substring(w[1].Length).Trim();
 			if (input != null)
-				input.value = rest.Substring(w[1].Length).Trim();
+				input.value = text;
 			else
-				popup.value = rest.Substring(w[1].Length).Trim();
+				popup.value = text;
 			Frames(EngineHost.frameStep);
 			break;
 		case "show":

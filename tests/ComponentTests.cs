@@ -143,13 +143,14 @@ public class ComponentTests : IDisposable
 	[Fact]
 	public void ViewerWidgetsShowTheInfoPanelRollByTheirOffsetAndOfferTheLanguages()
 	{
-		string output = Run(Viewer + "type LanguagePopup French\nclick ToolsRollout\nshow ToolsRollout\nclick ToolsRollout\nshow ToolsRollout\n"
+		string output = Run(Viewer + "show LanguagePopup\ntype LanguagePopup French\nclick ToolsRollout\nshow ToolsRollout\nclick ToolsRollout\nshow ToolsRollout\n"
 			+ "click InfoShow\nshow PropertyInfoPanel\nclick InfoHide\nclick ModeRollout\nwait 0.5");
 		Assert.Contains("PropertyInfoPanel active=True", output);
 		Assert.False(GameObject.Find("PropertyInfoPanel") != null);
 		Near(new Vector3(-120f, 0f, 0f), GameObject.Find("ModeWidget").transform.localPosition);
 
 		Assert.Equal(new string[] { "English", "French" }, PlayerHarness.Get<UIPopupList>("LanguagePopup").items.ToArray());
+		Assert.Contains("value=\"English\"", output);
 		Assert.Equal("French", Localization.language);
 
 		// The tools rollout's play tween: each click runs ToggleButton.Toggle (its UIButton.onClick), flipping the direction.
