@@ -42,6 +42,10 @@ public static partial class Scenes
 		Camera cam = camGO.AddComponent<Camera>();
 		cam.clearFlags = CameraClearFlags.Depth;
 		camGO.AddComponent<CameraManager>();
+		// Below the main camera (which clears only depth outside walk), a camera that clears the colour each frame.
+		Camera background = VMake("Background Camera", null, Vector3.zero).AddComponent<Camera>();
+		background.clearFlags = CameraClearFlags.SolidColor;
+		background.depth = -1f;
 		camGO.AddComponent<LineRendererGL>();
 		CameraFreeLook freeLook = camGO.AddComponent<CameraFreeLook>();
 		freeLook.fMinDist = 1f;

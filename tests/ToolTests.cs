@@ -92,13 +92,13 @@ public class ToolTests : IDisposable
 		Assert.Equal("(-2.41, 2.30, -5.14)", Node(m[0], 0).ToString("F2"));
 		Assert.Equal("3.84M", Label(m[0]));
 		Assert.Equal((Vector3.Distance(Node(m[0], 0), Node(m[0], 1)) * 0.8f).ToString("#.##") + "M", Label(m[0]));
-		Assert.Equal("1.23M2", Label(m[1]));
+		Assert.Equal("1.21M2", Label(m[1]));
 		Assert.Equal(0.04f, Node(m[1], 2).y, 3);
-		// The box: corners 0 and 2 tapped on the wall, 1 beside 0; sqrt(0.8 * width * height).
+		// The box: corners 0 and 2 tapped on the wall, 1 beside 0; width * height in square metres (0.8 m a unit).
 		Vector3 a = Node(m[2], 0), c = Node(m[2], 2);
 		Assert.Equal(new Vector3(c.x, a.y, a.z), Node(m[2], 1));
-		Assert.Equal(Mathf.Sqrt(Mathf.Abs((c.x - a.x) * (c.y - a.y)) * 0.8f).ToString("#.##") + "M2", Label(m[2]));
-		Assert.Equal(".7M2", Label(m[2]));
+		Assert.Equal((Mathf.Abs((c.x - a.x) * (c.y - a.y)) * 0.8f * 0.8f).ToString("#.##") + "M2", Label(m[2]));
+		Assert.Equal(".39M2", Label(m[2]));
 		// 20 segments of two triangles a line; the area and the box: three lines (the last back to the first) and two triangles.
 		Assert.Equal(120 + 2 * (360 + 6), GL.lastFrameVertices.Count);
 
@@ -127,7 +127,7 @@ public class ToolTests : IDisposable
 		Assert.Contains("no object Measurement(Clone)#3", output);
 		// Tapped the other way round, the box has the same figure.
 		Measurement box = Assert.Single(Measurements());
-		Assert.Equal(".7M2", Label(box));
+		Assert.Equal(".39M2", Label(box));
 		Assert.Equal(3 * 120 + 6, GL.lastFrameVertices.Count);
 	}
 

@@ -134,9 +134,9 @@ public class ViewerTests : IDisposable
 		Assert.Equal(0f, fpc[2].x, 3);
 		Assert.Equal(0.9f, fpc[2].y, 3);
 		Assert.InRange(fpc[2].z, -4.6f, -3.1f);
-		// Holding Move a second: 32 MOVE events of the camera tool (0.1 m/s) and the gyroscope tool (1 m/s), forward;
+		// Holding Move a second: 31 MOVE events (the press and 30 frames; the release sends none) of the camera tool (0.1 m/s) and the gyroscope tool (1 m/s), forward;
 		// the camera, parented to the controller, follows. A pinch of -300 px is too weak to leave walk, -400 leaves it.
-		Near(fpc[2] + new Vector3(0f, 0f, 32f * 1.1f / 30f), fpc[3]);
+		Near(fpc[2] + new Vector3(0f, 0f, 31f * 1.1f / 30f), fpc[3]);
 		Near(fpc[3] + new Vector3(0f, 0.7f, 0f), cam[1]);
 		Assert.Null(Camera.main.transform.parent);
 	}

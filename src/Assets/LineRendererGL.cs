@@ -57,7 +57,7 @@ public class LineRendererGL : MonoBehaviour
 		lineMaterial.SetPass(0);  
 		
 		GL.PushMatrix();  
-		GL.Begin(GL.LINES);  
+		GL.Begin(GL.TRIANGLES);  
 
 		for (int i = 0; i < lines.Count; i++)
 		{
@@ -88,8 +88,6 @@ public class LineRendererGL : MonoBehaviour
 	{
 		//DRAWS A PLOYGON CONVEX
 		
-		GL.PushMatrix();  
-		GL.Begin(GL.TRIANGLES);  
 		
 		
 		Vector3 V1;
@@ -112,8 +110,6 @@ public class LineRendererGL : MonoBehaviour
 		
 		
 		
-		GL.End();  
-		GL.PopMatrix();  
 	}
 
 

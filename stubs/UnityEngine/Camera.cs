@@ -7,6 +7,7 @@ namespace UnityEngine
 	public enum CameraClearFlags
 	{
 		Skybox = 1,
+		SolidColor = 2,
 		Depth = 3
 	}
 

@@ -12,16 +12,20 @@ namespace UnityEngine
 
 		// The vertices handed to GL since the current frame's render phase began (after a frame: that frame's).
 		public static List<Vector3> lastFrameVertices = new List<Vector3>();
+		// The modes that GL.Begin was called with since then.
+		public static List<int> lastFrameModes = new List<int>();
 
 		internal static void BeginFrame()
 		{
 			lastFrameVertices = new List<Vector3>();
+			lastFrameModes = new List<int>();
 		}
 
 		internal static void ResetState()
 		{
 			wireframe = false;
 			lastFrameVertices = new List<Vector3>();
+			lastFrameModes = new List<int>();
 		}
 
 		public static void PushMatrix()
@@ -34,6 +38,7 @@ namespace UnityEngine
 
 		public static void Begin(int mode)
 		{
+			lastFrameModes.Add(mode);
 		}
 
 		public static void End()

@@ -51,10 +51,8 @@ public class ApplicationManager : SceneManager
 			if (lastClickTime > Time.time - doubleClickDelay)
 			{
 				float dist = Vector3.Distance(lastClickPosition, Input.mousePosition);
-				if(dist > fDoubleClickDistThresh)
-					return;
-				
-				HandleEvent(ViewerEvent.DOUBLETAP);
+				if(dist <= fDoubleClickDistThresh)
+					HandleEvent(ViewerEvent.DOUBLETAP);
 			}
 			
 			lastClickTime = Time.time;

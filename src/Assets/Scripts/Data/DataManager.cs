@@ -225,7 +225,7 @@ public class DataManager : MonoBehaviour
         }
         else
         {
-            return loaderSettings.hostedDataPath + "/";
+            return loaderSettings.hostedDataPath.TrimEnd('/') + "/";
         }
     }
 

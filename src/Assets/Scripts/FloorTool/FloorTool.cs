@@ -37,6 +37,7 @@ public class FloorTool : UserTool
 
     public void SetState(eFloorToolState a_toolState)
     {
+        eFloorToolState ePrevState = eToolState;
         eToolState = a_toolState;
 
         switch (eToolState)
@@ -48,7 +49,7 @@ public class FloorTool : UserTool
                 break;
             case eFloorToolState.FLOOR2:
 
-                if (propertyManager.currentProperty.floorCount < 2) return;
+                if (propertyManager.currentProperty.floorCount < 2) { eToolState = ePrevState; return; }
 
                 propertyManager.SetFloor(1);
                 applicationManager.HandleEvent(ViewerEvent.FLOORCHANGE);
@@ -56,7 +57,7 @@ public class FloorTool : UserTool
                 break;
             case eFloorToolState.FLOOR3:
 
-                if (propertyManager.currentProperty.floorCount < 3) return;
+                if (propertyManager.currentProperty.floorCount < 3) { eToolState = ePrevState; return; }
 
                 propertyManager.SetFloor(2);
                 applicationManager.HandleEvent(ViewerEvent.FLOORCHANGE);

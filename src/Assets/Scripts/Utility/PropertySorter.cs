@@ -51,6 +51,10 @@ public class PropertySorter
         {
             return -1;
         }
+        else if (int.Parse(x.associatedProperty.propertyInfo.Find("price")) == int.Parse(y.associatedProperty.propertyInfo.Find("price")))
+        {
+            return 0;
+        }
         else
         {
             return 1;

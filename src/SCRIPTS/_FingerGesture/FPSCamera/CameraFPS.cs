@@ -169,6 +169,7 @@ public class CameraFPS : CameraControl
 			return;
 		
 		base.ActivateCamera();
+		idealRotation = transform.rotation;
 		
 		Debug.Log("activating walk-in camera");
 		Camera.main.GetComponent<Skybox>().enabled = true;

@@ -27,6 +27,7 @@ public class ElevatorNode : MonoBehaviour {
 			else if(Time.time-m_lookWaitStartTime >= LOOK_TELEPORT_WAIT)
 			{		
 				BlackTransitionMove bmSpeedScript = m_wipeThroughBlack.GetComponent<BlackTransitionMove>();
+				bmSpeedScript.RemoveListener(otherNodeGameObj.gameObject);
 				bmSpeedScript.RegisterListener(gameObject);
 				bmSpeedScript.CutThroughBlack(0);
 			}

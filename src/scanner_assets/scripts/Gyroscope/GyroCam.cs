@@ -4,13 +4,13 @@ public class GyroCam : MonoBehaviour
 {
 	void Awake()
 	{
+		m_cameraBase = transform.rotation;
 		if(SystemInfo.supportsGyroscope)
 		{
 			m_myGyro = Input.gyro;
 			m_myGyro.enabled = true;
 			Recalibrate();
 		}
-		m_cameraBase = transform.rotation;
 	}
 
 	void Update()

@@ -108,7 +108,7 @@ public class Measurement : MonoBehaviour
 	{
 		if(points.Count > 2) // 3 nodes + center, or the last node being the same as the first
 		{
-			textMesh.text = (Mathf.Sqrt(area*0.8f)).ToString("#.##") + "M2";	
+			textMesh.text = (area*0.8f*0.8f).ToString("#.##") + "M2";	
 			Vector3 toCam = Camera.main.transform.position - textMesh.transform.position;
 			textMesh.transform.rotation = Quaternion.LookRotation((toCam.normalized)*-1, Camera.main.transform.up);
 			textMesh.transform.localScale = Vector3.one * fLineThickness * 0.75f;

@@ -71,6 +71,7 @@ public class ImportedProperty
 		if (www.assetBundle == null)
 		{
 			Debug.LogError ("Bundle failed to load!");
+			this.importState = PropertyImportState.UNAVAILABLE;
 		}
 		else
 		{
@@ -86,6 +87,11 @@ public class ImportedProperty
 		Debug.Log("Photos have been loaded! ");
 
 		this.photoBundle = www.assetBundle;
+
+		if (this.photoBundle == null)
+		{
+			return;
+		}
 
 		Object[] textures = this.photoBundle.LoadAll(typeof(Texture2D));
 		this.photoBundle.Unload(false);
@@ -108,6 +114,7 @@ public class ImportedProperty
 
 		this.thumbnailBundle = www.assetBundle;
 
+		Object.Destroy(this.propertyInfo.initialImage);
 		this.propertyInfo.initialImage = (Texture2D)this.thumbnailBundle.LoadAll()[0];
 		this.thumbnailBundle.Unload(false);
 		this.dirty = true;

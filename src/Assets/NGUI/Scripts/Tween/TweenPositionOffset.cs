@@ -68,9 +68,9 @@ public class TweenPositionOffset : UITweener
 	/// Start the tweening operation.
 	/// </summary>
 
-	static public TweenPosition Begin (GameObject go, float duration, Vector3 pos)
+	static public TweenPositionOffset Begin (GameObject go, float duration, Vector3 pos)
 	{
-		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+		TweenPositionOffset comp = UITweener.Begin<TweenPositionOffset>(go, duration);
 		comp.from = comp.value;
 		comp.to = pos;
 

@@ -10,6 +10,7 @@ public static class WWWDataLoaderManager
    	public static void Initialise(int loaderNum)
 	{
 		maxLoaders = loaderNum;
+		dataLoaders.Clear();
 
 		for (int i = 0; i < loaderNum; i++)
 		{

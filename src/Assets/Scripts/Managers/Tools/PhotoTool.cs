@@ -111,6 +111,7 @@ public class PhotoTool : UserTool
                 break;
 
             case ePhotoEvent.SWITCH:
+                currPhoto = index;
                 SwitchPhoto(index);
                 break;
 

@@ -17,6 +17,10 @@ public class ToolButton : MonoBehaviour {
 	public void OnPress(bool a_pressed)
     {
         bPressed = a_pressed;
+        if (!a_pressed)
+        {
+            return;
+        }
         if (attachedTool != null)
         {
             toolManager.ActivateTool(attachedTool);
