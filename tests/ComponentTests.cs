@@ -114,6 +114,12 @@ public class ComponentTests : IDisposable
 		Assert.InRange(wipe.localPosition.y, -20f + 1.95f * 12f - 0.8f, -20f + 1.95f * 12f);
 		Assert.Equal(1f, wipe.localPosition.z, 4);
 		Assert.Equal(Color.white, PlayerHarness.Get<Renderer>("ElevatorNode_Lower").material.color);
+
+		// Then the upper node, from floor 2, takes the camera down, and the lower node again takes it up, not back down.
+		string output = Run(WalkIn + "wait 6\nkey R\nwait 4\nclick Floor2\nwait 4\ndoubletap 359 415\nwait 6.5\nshow Main Camera\n"
+			+ "key R\nwait 4\nclick Floor1\nwait 4\ndoubletap 359 415\nwait 6");
+		Assert.Contains("Main Camera active=True layer=0 tag=MainCamera position=(-2.5, 1.5, 2)", output);
+		Near(new Vector3(-2.5f, 4.5f, 2f), Camera.main.transform.position);
 	}
 
 	[Fact]

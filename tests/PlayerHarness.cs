@@ -1,10 +1,8 @@
 // Test helper: runs the player on a freshly reset engine and returns what it printed; also a loopback HTTP server for --host.
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using Xunit;
@@ -25,8 +23,6 @@ public static class PlayerHarness
 	public static string Run(string args, string commands, string dataFolder = null)
 	{
 		EngineHost.Reset();
-		// A new process: DataManager.Awake fills an empty loader pool.
-		typeof(WWWDataLoaderManager).GetField("dataLoaders", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new List<WWWDataLoader>());
 		Environment.SetEnvironmentVariable("SCANN3D_DATA", dataFolder ?? NewDataFolder());
 		TextWriter console = Console.Out;
 		StringWriter output = new StringWriter();

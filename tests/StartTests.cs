@@ -169,6 +169,13 @@ public class StartTests : IDisposable
 		Assert.Equal("Lakehouse,Parkside,Hillcrest,Harbourview", Names());
 		Run("outliner", Loaded + "click SORT\nclick SORT\nclick SORT\nclick REVERSESORT");
 		Assert.Equal("Harbourview,Hillcrest,Parkside,Lakehouse", Names());
+
+		// Two listings at one price keep their order.
+		List<PropertyUI> pair = Cards().GetRange(0, 2);
+		PropertyUI first = pair[0];
+		pair[1].associatedProperty.propertyInfo.information["price"] = first.associatedProperty.propertyInfo.Find("price");
+		new PropertySorter().SortProperties(pair, PropertySorter.SortType.PRICE, PropertySorter.SortDirection.FORWARD);
+		Assert.Same(first, pair[0]);
 	}
 
 	[Fact]
@@ -204,6 +211,18 @@ public class StartTests : IDisposable
 		Assert.False(card.startLoadBar.activeSelf);
 		Assert.True(Cards()[0].startLoadBar.activeSelf);
 		Assert.True(Caching.IsVersionCached(ApplicationSettings.finalDataPath + hc.propertyInfo.Find("bundleURL"), 1));
+
+		// A bundle that is not one: the property is unavailable and its card shows no bar.
+		string folder = PlayerHarness.NewDataFolder();
+		File.Copy(Path.Combine(PlayerHarness.Bundles, "propertydata.xml"), Path.Combine(folder, "propertydata.xml"));
+		Directory.CreateDirectory(Path.Combine(folder, "Properties", "Harbourview"));
+		File.WriteAllText(Path.Combine(folder, "Properties", "Harbourview", "Standalone_harbourview.unity3d"), "not a bundle");
+		using (LoopbackServer server = new LoopbackServer(folder))
+		{
+			PlayerHarness.Run("outliner --host " + server.Url + "data", Loaded + "click DOWNLOADCURRENT\nwait 0.5");
+		}
+		Assert.Equal(PropertyImportState.UNAVAILABLE, Data().propertyDatabase["HV01"].importState);
+		Assert.False(Cards()[0].loadingBar.activeSelf);
 	}
 
 	[Fact]

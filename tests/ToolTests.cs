@@ -101,6 +101,7 @@ public class ToolTests : IDisposable
 		Assert.Equal(".39M2", Label(m[2]));
 		// 20 segments of two triangles a line; the area and the box: three lines (the last back to the first) and two triangles.
 		Assert.Equal(120 + 2 * (360 + 6), GL.lastFrameVertices.Count);
+		Assert.DoesNotContain(GL.LINES, GL.lastFrameModes);
 
 		// A person drags the line's first node along the wall (the player has no mouse-drag command: the host's input directly).
 		EngineHost.MouseDown(new Vector2(150f, 300f));
@@ -140,8 +141,8 @@ public class ToolTests : IDisposable
 			return string.Join(",", Regex.Matches(output, "^Photo active=(\\w+).*\n.*mainTexture=\"?(\\w*)", RegexOptions.Multiline).Select(delegate(Match x) { return x.Groups[1].Value == "True" ? x.Groups[2].Value.Replace("Harbourview_", "") : "off"; }));
 		};
 		string seen = PlayerHarness.Run("outliner", "wait 3.5\nclick DOWNLOADCURRENT\nclick VIEWCURRENT\nwait 2\nclick PhotoToggle\nshow Photo\nclick PhotoPrevious\nshow Photo\n"
-			+ "click PhotoNext\nshow Photo\nclick PhotoNext\nshow Photo\nclick PhotoThird\nshow Photo\nclick PhotoToggle\nshow Photo");
-		Assert.Equal("Kitchen,Garden,Kitchen,Lounge,Garden,off", photos(seen));
+			+ "click PhotoNext\nshow Photo\nclick PhotoNext\nshow Photo\nclick PhotoThird\nshow Photo\nclick PhotoNext\nshow Photo\nclick PhotoToggle\nshow Photo");
+		Assert.Equal("Kitchen,Garden,Kitchen,Lounge,Garden,Kitchen,off", photos(seen));
 		Assert.Equal(ePhotoToolState.DISABLED, PlayerHarness.Get<PhotoTool>("PhotoTool").eToolState);
 
 		// Standalone: no property selected in the catalogue, so no photos; the toggle leaves the viewer off.
@@ -178,6 +179,11 @@ public class ToolTests : IDisposable
 		Assert.StartsWith("False/False/True", seen[7]);
 		Assert.Equal(eGyroToolState.DISABLED, PlayerHarness.Get<GyroscopeTool>("ApplicationTools").eToolState);
 		Assert.Equal(eCamToolState.DOLLHOUSE, PlayerHarness.Get<CameraTool>("ApplicationTools").eToolState);
+
+		// Waking with a gyroscope, GyroCam takes the camera's placed rotation as its base: calibrating returns to it.
+		PlayerHarness.Run("viewer --gyro", "");
+		PlayerHarness.Get<GyroCam>("Main Camera").Recalibrate();
+		Assert.Equal(30f, Camera.main.transform.eulerAngles.x, 2);
 	}
 
 	[Fact]

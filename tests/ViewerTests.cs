@@ -89,6 +89,11 @@ public class ViewerTests : IDisposable
 		Assert.Equal(0f, p[3, 3], 4);
 		Assert.Equal(1f / Mathf.Tan(30f * Mathf.Deg2Rad), p[1, 1], 3);
 		Assert.False(PlayerHarness.Get<ApplicationManager>("ApplicationManager").bModeChanging);
+		// Home clears only depth on the main camera: the camera that renders first clears the colour.
+		Assert.Equal(CameraClearFlags.Depth, Camera.main.clearFlags);
+		List<Camera> cameras = new List<Camera>(UnityEngine.Object.FindObjectsOfType<Camera>());
+		cameras.Sort(delegate(Camera a, Camera b) { return a.depth.CompareTo(b.depth); });
+		Assert.NotEqual(CameraClearFlags.Depth, cameras[0].clearFlags);
 	}
 
 	[Fact]
