@@ -49,7 +49,11 @@ public class FloorTool : UserTool
                 break;
             case eFloorToolState.FLOOR2:
 
-                if (propertyManager.currentProperty.floorCount < 2) { eToolState = ePrevState; return; }
+                if (propertyManager.currentProperty.floorCount < 2)
+                {
+                    eToolState = ePrevState;
+                    return;
+                }
 
                 propertyManager.SetFloor(1);
                 applicationManager.HandleEvent(ViewerEvent.FLOORCHANGE);
@@ -57,7 +61,11 @@ public class FloorTool : UserTool
                 break;
             case eFloorToolState.FLOOR3:
 
-                if (propertyManager.currentProperty.floorCount < 3) { eToolState = ePrevState; return; }
+                if (propertyManager.currentProperty.floorCount < 3)
+                {
+                    eToolState = ePrevState;
+                    return;
+                }
 
                 propertyManager.SetFloor(2);
                 applicationManager.HandleEvent(ViewerEvent.FLOORCHANGE);
