@@ -221,6 +221,7 @@ public class StartTests : IDisposable
 		{
 			PlayerHarness.Run("outliner --host " + server.Url + "data", Loaded + "click DOWNLOADCURRENT\nwait 0.5");
 		}
+		Directory.Delete(folder, true);
 		Assert.Equal(PropertyImportState.UNAVAILABLE, Data().propertyDatabase["HV01"].importState);
 		Assert.False(Cards()[0].loadingBar.activeSelf);
 	}
