@@ -10,7 +10,7 @@ public static class PropertyXMLUtility
 	{
 		XmlNode doesEntryExist = FindPropertyNode (propertyInfo, location.OwnerDocument);
 
-		if (doesEntryExist is XmlNode)
+		if (doesEntryExist != null)
 		{
 			doesEntryExist.ParentNode.RemoveChild(doesEntryExist);
 			Debug.Log ("Removing XML entry!");
@@ -108,14 +108,14 @@ public static class PropertyXMLUtility
 
 			if (replaceAll)
 			{
-				if (node as XmlNode != null)
+				if (node != null)
 				{
 					propertyInfo.information[kvp.Key] = node.InnerText;
 				}
 			}
 			else
 			{
-				if (node as XmlNode != null)
+				if (node != null)
 				{
 					propertyInfo.information[kvp.Key] = node.InnerText;
 				}

@@ -126,7 +126,6 @@ public class DataManager : MonoBehaviour
             Debug.LogError("Online sync successful!");    
 
             XMLDocumentWrapper xmlDoc = new XMLDocumentWrapper(PropertyXMLUtility.GenerateDocument(www.text));
-            XMLDocumentWrapper localDoc = new XMLDocumentWrapper(null);
 
             //if our online sync is a success, just save our document and generate our database using 
             //the callback information
@@ -159,7 +158,7 @@ public class DataManager : MonoBehaviour
             for (int j = 0; j < currentProperty.propertyInfo.information.Count; j++)
             {
                 KeyValuePair<string, string> kvp 
-                    = currentProperty.propertyInfo.information.ElementAt<KeyValuePair<string, string>>(j);
+                    = currentProperty.propertyInfo.information.ElementAt(j);
 
                 string sInformation = propertyElements[i].GetAttribute(kvp.Key);
 

@@ -46,9 +46,8 @@ public class MeasurementNode : MonoBehaviour
 		Vector3 vRes = Camera.main.ScreenToWorldPoint(new Vector3(Input.mousePosition.x,Input.mousePosition.y,fDist));
 		Vector3 vNormalXform = transform.up;
 		Ray tmpRay = Camera.main.ScreenPointToRay(new Vector3(Input.mousePosition.x,Input.mousePosition.y,0));
-		RaycastHit tmpHit;
-		tmpHit = new RaycastHit();
-		if( Physics.Raycast(tmpRay, out tmpHit, 100.0f, (int)hitLayerMask) )
+		RaycastHit tmpHit = new RaycastHit();
+		if( Physics.Raycast(tmpRay, out tmpHit, 100.0f, hitLayerMask) )
 		{
 			vRes = tmpHit.point;
 			vNormalXform = tmpHit.normal;

@@ -216,7 +216,7 @@ public class MeasurementTool : UserTool
         Ray ray = Camera.main.ScreenPointToRay(new Vector3(a_screenPos.x, a_screenPos.y, 0));
         RaycastHit hit = new RaycastHit();
 
-        if (Physics.Raycast(ray, out hit, 100000f, (int)hitLayerMask))
+        if (Physics.Raycast(ray, out hit, 100000f, hitLayerMask))
         {
             Vector3 newVec = hit.point;
             if (a_nodeIndex != 0 && Vector3.Distance(hit.point, a_measurement.GetNode(0).transform.position) < fLoopThreshold)
