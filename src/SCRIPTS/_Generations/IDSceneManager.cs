@@ -54,7 +54,7 @@ public class IDSceneManager : SceneManager
 					}
 					
 					lerpTime += Time.deltaTime;
-					float rawPercent = Mathf.Abs(loadingProperty.downloadPercent) * 1f;
+					float rawPercent = Mathf.Abs(loadingProperty.downloadPercent);
 					
 					if(lerpTime < lerpDuration)
 					{

@@ -20,8 +20,7 @@ public class CameraSettings : MonoBehaviour
     {
         if (bMatrixLerpFirst)
         {
-            int newIndex = (a_index == 0) ? 1 : 0;
-            a_index = newIndex;
+            a_index = (a_index == 0) ? 1 : 0;
         }
 
         if (a_index == 0)

@@ -139,7 +139,7 @@ public class CameraTool : UserTool
                 {
                     applicationManager.bMoving = true;
 
-                    Vector3 dir = new Vector3(UnityEngine.Camera.main.transform.forward.x, 0, UnityEngine.Camera.main.transform.forward.z);
+                    Vector3 dir = new Vector3(Camera.main.transform.forward.x, 0, Camera.main.transform.forward.z);
 
                     firstPersonController.Move(dir * Time.deltaTime * charMovementSpeed);
                 }
@@ -223,7 +223,7 @@ public class CameraTool : UserTool
 	protected virtual void ApplySettings()
 	{
         currSettings = newSettings;
-        currSettings.EnableSettings(UnityEngine.Camera.main);
+        currSettings.EnableSettings(Camera.main);
 	}
 
     CameraSettings GetSettings( eCamToolState a_camState )
@@ -252,8 +252,8 @@ public class CameraTool : UserTool
     {
         if (applicationManager.IsPositionOverUI(a_position)) return;
 
-        Ray ray = UnityEngine.Camera.main.ScreenPointToRay(new Vector3( a_position.x, a_position.y, 0));
-        RaycastHit hit; hit = new RaycastHit();
+        Ray ray = Camera.main.ScreenPointToRay(new Vector3( a_position.x, a_position.y, 0));
+        RaycastHit hit = new RaycastHit();
         
         if (Physics.Raycast(ray.origin, ray.direction, out hit, 10000f, applicationManager.tapToWalkMask))
         {
@@ -265,7 +265,7 @@ public class CameraTool : UserTool
             // Check if the angle is <= 40 degrees from the normal Up.
             if (Vector3.Angle(hit.normal, Vector3.up) > 40.0f) return;
 
-            PositionRotationLerper component = base.gameObject.AddComponent<PositionRotationLerper>();
+            PositionRotationLerper component = gameObject.AddComponent<PositionRotationLerper>();
 
             component.vTargetPosition = hit.point + ( Vector3.up * firstPersonController.height/2);
 
@@ -284,7 +284,7 @@ public class CameraTool : UserTool
     {
         if (applicationManager.bModeChanging || eCurrState == eCamToolState.WALK ) return;
         
-        RaycastHit hit; hit = new RaycastHit();
+        RaycastHit hit = new RaycastHit();
         
         if (Physics.Raycast(Camera.main.transform.position, -Vector3.up, out hit, 2.5f, applicationManager.tapToWalkMask))
         {
@@ -310,7 +310,7 @@ public class CameraTool : UserTool
         Camera.main.transform.parent = firstPersonController.transform;
 
         Camera.main.GetComponent<CameraFPS>().ActivateCamera();
-        UnityEngine.Object.Destroy(base.gameObject.GetComponent<PositionRotationLerper>());
+        UnityEngine.Object.Destroy(gameObject.GetComponent<PositionRotationLerper>());
         return true;
     }
 }

@@ -178,7 +178,7 @@ public class CameraFloorPlan : CameraControl
 
         vTargetPos.y = 0;
 
-        vCurrRot.x = transform.eulerAngles.y; ;
+        vCurrRot.x = transform.eulerAngles.y;
         vCurrRot.y = 90;
 
         qRot = Quaternion.Euler(vCurrRot.y, vCurrRot.x, 0);

@@ -148,8 +148,7 @@ public class UIManager : MonoBehaviour {
             uxOverlay.transform.GetChild(i).gameObject.SetActive(false);
         }
 
-        Color col = new Color();
-        col = uxOverlay.GetComponent<UISprite>().color;
+        Color col = uxOverlay.GetComponent<UISprite>().color;
         col.a = 0.0f;
         uxOverlay.GetComponent<UISprite>().color = col;
         uxOverlay.GetComponent<TweenAlpha>().ResetToBeginning();

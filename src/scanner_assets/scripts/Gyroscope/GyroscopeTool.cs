@@ -87,7 +87,7 @@ public class GyroscopeTool : UserTool
 		switch(a_event)
 		{
 			case ViewerEvent.MOVE:
-				firstPersonController.GetComponent<CharacterController>().Move((Camera.main.transform.forward)*Time.deltaTime*1.0f);
+				firstPersonController.GetComponent<CharacterController>().Move(Camera.main.transform.forward*Time.deltaTime);
 			break;
 			
 			default:
