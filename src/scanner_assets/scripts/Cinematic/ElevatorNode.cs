@@ -43,15 +43,15 @@ public class ElevatorNode : MonoBehaviour {
 	private bool PlayerLookingAtMe()
 	{
 		// do raycast using main camera
-		Vector3 fwd = m_camInst.transform.position;
+		Vector3 camPosition = m_camInst.transform.position;
 		Vector3 camForward = m_camInst.transform.forward;
-		Vector3 vecToMe = transform.position-fwd;
+		Vector3 vecToMe = transform.position-camPosition;
 		Vector3 vecToMeNorm = vecToMe.normalized;
 		
 		// Does a ray go from the user to me?
 		bool bRayHits = false;
  		RaycastHit hitInfo;
-		bool bHit = Physics.Raycast(fwd, vecToMeNorm, out hitInfo);
+		bool bHit = Physics.Raycast(camPosition, vecToMeNorm, out hitInfo);
 		if (bHit && hitInfo.transform.gameObject == this.gameObject)
 		{
 			bRayHits = true;

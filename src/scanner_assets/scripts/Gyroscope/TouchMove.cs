@@ -15,7 +15,7 @@ public class TouchMove : MonoBehaviour
 	// Update is called once per frame
 	void Update ()
 	{
-		bool m_bMove = false;
+		bool bMove = false;
 		if(enabled)
 		{
 			foreach(Touch myTouch in Input.touches)
@@ -24,7 +24,7 @@ public class TouchMove : MonoBehaviour
 					myTouch.phase == TouchPhase.Stationary ||
 					myTouch.phase == TouchPhase.Moved)
 				{
-					m_bMove = true;
+					bMove = true;
 					break;
 				}
 			}
@@ -32,7 +32,7 @@ public class TouchMove : MonoBehaviour
 		
 		// always tick gravity
 		Vector3 vMoveRes = Physics.gravity * Time.deltaTime;
-		if(m_bMove)
+		if(bMove)
 		{
 			vMoveRes += (Vector3.Exclude(Vector3.up, transform.forward)) * m_moveSpeed * Time.deltaTime;
 		}
